@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Records a sequence of taps, each long or short at 0.4 seconds, and marks the tutorial complete
+/// when the latest taps match skip.
+/// </summary>
+public class SuperSecret : MonoBehaviour , IPointerDownHandler, IPointerUpHandler{
+
+    private const float longTreshold = 0.4f;
+    private float downStartedTime;
+    private List<bool> list;
+    private List<bool> skip;
+
+    public SuperSecret()
+    {
+        list = new List<bool>();
+        List<bool> a = new List<bool>();
+        a.Add(false);
+        a.Add(false);
+        a.Add(false);
+        a.Add(true);
+        a.Add(false);
+        a.Add(true);
+        a.Add(false);
+        a.Add(false);
+        a.Add(false);
+        a.Add(true);
+        a.Add(true);
+        a.Add(false);
+        skip = a;
+    }
+
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        Debug.Log("Down");
+        downStartedTime = Time.time;
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        Debug.Log("Up " + (Time.time - downStartedTime));   
+        // A press held longer than longTreshold counts as true.
+        list.Add((Time.time - downStartedTime) > longTreshold);
+        Check();
+    }
+
+    private void Check()
+    {
+        if(IsTailing(list, skip))
+        {
+            SaveManager.Instance.RegisterTutorialCompleted();
+            Hashtable data = new Hashtable();
+            data["initialStart"] = true;
+            SceneLoader.LoadLevel(SceneLoader.MainMenuScene, false, data);
+        }
+    }
+
+    /// <summary>
+    /// True when the tail of list equals skip element by element; false while list is shorter than
+    /// skip.
+    /// </summary>
+    private bool IsTailing(List<bool> list, List<bool> skip)
+    {
+        int listSize = list.Count;
+        int skipSize = skip.Count;
+
+        if(listSize < skipSize)
+        {
+            return false;
+        }
+
+        for(int i = 1; i <= skip.Count; i++)
+        {
+            if(skip[skipSize-i] != list[listSize-i])
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+}
