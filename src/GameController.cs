@@ -574,7 +574,7 @@ public class GameController : MonoBehaviour, IInputListener {
         if (startTimer + startDelay > Time.time)
             return;
 
-        if (inputType == InputEventType.Tap) {
+        if (inputType == InputEventType.Jump) {
             // The BallAppeared check comes first. After StartGame the state is Playing, so the
             // second check cannot also fire on the same tap.
             if (state == GameState.BallAppeared) {

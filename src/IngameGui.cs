@@ -395,7 +395,7 @@ public class IngameGui : MenuPanel, IInputListener {
 			return;
 		}
 
-		if (inputType == InputEventType.downPressed) {
+		if (inputType == InputEventType.Jump) {
 
 			float beatTime = GameController.Instance.ballController.BeatTime;
 			float jumpTime = GameController.Instance.ballController.JumpTime;

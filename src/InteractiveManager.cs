@@ -66,6 +66,12 @@ public class InteractiveManager : MonoBehaviour
     {
         _plugin.Call("ExitGame");
     }
+
+    //补单：向安卓查询未到账的订单，回调 BuDan
+    public void SupplementPurchase()
+    {
+        _plugin.Call("supplementPurchase");
+    }
    
 
     

@@ -177,7 +177,7 @@ public class MainMenuGui : MenuPanel
         AnalyticsManager.LogEvent("DailyChallengePressed");
         DailyChallengeData dData = DailyEventController.Instance.GetDailyChallengeDataForToday();
         // Unknown means no difficulty has been chosen yet today, so the picker opens first.
-        if (dData.difficulty == Difficulty.Unknown)
+        if (dData.difficulty == DailyChallengeDifficulty.Unknown)
         {
             SelectDailyChallengeDifficulty();
         }

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// onClickEvent is raised with false when a screen that took over the buttons (a reward video,
+/// more games) is done; nothing in the game listens to it yet.
+/// </summary>
+public class ButtonController : MonoBehaviour {
+    public static Action<bool> onClickEvent = (clicked) => { };
+}

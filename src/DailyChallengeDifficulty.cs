@@ -1,0 +1,9 @@
+/// <summary>
+/// Unknown until the player picks today's difficulty.
+/// </summary>
+public enum DailyChallengeDifficulty {
+    Unknown,
+    Easy,
+    Medium,
+    Hard
+}

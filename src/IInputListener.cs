@@ -1,0 +1,6 @@
+/// <summary>
+/// Receives the input events that InputController hands to every registered listener.
+/// </summary>
+public interface IInputListener {
+	void InputOccured(InputEventType inputType);
+}

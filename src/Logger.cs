@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's log, written to Unity's console.
+/// </summary>
+public static class Logger {
+    public static void Log(string message) {
+        Debug.Log(message);
+    }
+
+    public static void LogWarning(string message) {
+        Debug.LogWarning(message);
+    }
+}

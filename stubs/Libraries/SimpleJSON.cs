@@ -1,0 +1,7 @@
+// Stands in for the SimpleJSON library, of which the game names only the namespace.
+namespace SimpleJSON
+{
+    internal class Placeholder
+    {
+    }
+}

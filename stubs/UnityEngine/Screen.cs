@@ -1,0 +1,8 @@
+// Stands in for UnityEngine.Screen: a fixed portrait phone screen.
+namespace UnityEngine {
+	public static class Screen {
+		public static int width => 1080;
+		public static int height => 1920;
+		public static float dpi => 420f;
+	}
+}
