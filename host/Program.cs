@@ -15,6 +15,9 @@ public static class Program
     public static void Main()
     {
         Setup(Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(AppContext.BaseDirectory, "save"));
+        // Online as a phone usually is; GAME_OFFLINE (any value) starts it with no connection.
+        Application.internetReachability = Environment.GetEnvironmentVariable("GAME_OFFLINE") == null
+            ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene " + scene.name + " loaded");
         SceneManager.LoadScene("Loader");
 

@@ -13,13 +13,13 @@ public static class Scenes
                 BuildLoader();
                 break;
             case "MainMenu":
-                BuildMainMenu();
+                MainMenuScene.Build();
                 break;
             case "Game":
-                BuildGame();
+                GameScene.Build();
                 break;
             case "Editor":
-                BuildEditor();
+                EditorScene.Build();
                 break;
         }
     }
@@ -34,20 +34,5 @@ public static class Scenes
         GameObject circle = new GameObject("LoadingCircle");
         circle.transform.SetParent(canvas.transform);
         circle.AddComponent<LoadingCircle>();
-    }
-
-    // The main menu, level select and daily challenge: filled by issue 4.
-    public static void BuildMainMenu()
-    {
-    }
-
-    // The game scene: filled by issue 5.
-    public static void BuildGame()
-    {
-    }
-
-    // The terrain editor: filled by issue 9.
-    public static void BuildEditor()
-    {
     }
 }

@@ -31,10 +31,8 @@ public class AudioEvents : MonoBehaviour {
     void OnMusicSelected(MusicType type) {
         music.StopAudio();
         Destroy(music.audioSource.gameObject);
+        // The music select closes before a run starts, so the new music starts with the game.
         music = new NativeMusicSource(musicSourcePrefab, this, transform, type, false);
-        if (GameController.Instance.state == GameState.Playing) {
-            music.Play();
-        }
     }
 
     void PlayBallAction(BallAction action) {

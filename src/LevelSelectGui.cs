@@ -170,7 +170,6 @@ public class LevelSelectGui : MenuPanel
         this.initiallySelected = new GameObject[] { firstSelected };
 
         previousButton.SetActive(levelPackIndex != 0);
-        nextButton.SetActive(levelPackIndex != Database.Instance.levelPacks.Length - 1);
 
         levelPackNameText.text = LanguageManager.Instance.GetTextValue("Stagepack." + (levelPackIndex + 1));
 

@@ -62,6 +62,7 @@ public class MenuSystem : MonoBehaviour {
 	}
 
 	private void OnWaitingBlockerHide() {
+		EventSystem.current.SetSelectedGameObject (selectedBeforeWaitingBlocker);
 	}
 
 	private void GuiPanelOpened(MenuPanel panel) {

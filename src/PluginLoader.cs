@@ -11,6 +11,9 @@ public class PluginLoader : MonoBehaviour
         // Invoke looks the method up by name string, so renaming LoadScene breaks the delayed call
         // silently; the two seconds run in scaled time.
         Invoke("LoadScene", 2f);
+        StartCoroutine(SetupPlugins());
+        // Ends before LoadScene destroys this object.
+        StartCoroutine(LoadRewardVideoAfter(1f));
     }
     void LoadScene()
     {

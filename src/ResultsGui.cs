@@ -105,6 +105,7 @@ public class ResultsGui : MenuPanel
             LaneType laneType = LaneCalculator.GetDifficultyForHeight(maxHeight, ConfigDatabase.Instance.levelConfig);
             ShowTip(GameController.Instance.state == GameState.FinishedSuccess, laneType, collectedPoints);
             SetupNormalProgress();
+            SetupDoubleCoinsButton();
 
             if (GameController.Instance.state == GameState.FinishedSuccess
                 && GameController.Instance.stageData.levelNumber == 7
@@ -119,6 +120,7 @@ public class ResultsGui : MenuPanel
             dailyProgress.gameObject.SetActive(true);
 
             SetupDailyProgress();
+            SetupDoubleCoinsButton();
 
             ShowDailyTip(GameController.Instance.state == GameState.FinishedSuccess);
         }
@@ -549,9 +551,9 @@ public class ResultsGui : MenuPanel
 		WaitingBlocker.Instance.ShowWaitingBlocker();
 		
 		InternetChecker.Instance.IsConnected((bool connected) => {
+			WaitingBlocker.Instance.HideWaitingBlocker();
+
 			if (connected) {
-				WaitingBlocker.Instance.HideWaitingBlocker();
-				
 				if (AdvertManager.Instance.IsRewardVideoLoaded()) {
 					videoRewardType = VideoRewardType.DoubleCoin;
 					AdvertManager.Instance.ShowRewardVideo(onVideoFinishedResultEvent);
@@ -576,9 +578,9 @@ public class ResultsGui : MenuPanel
 		WaitingBlocker.Instance.ShowWaitingBlocker();
 		
 		InternetChecker.Instance.IsConnected((bool connected) => {
+			WaitingBlocker.Instance.HideWaitingBlocker();
+
 			if (connected) {
-				WaitingBlocker.Instance.HideWaitingBlocker();
-				
 				if (AdvertManager.Instance.IsRewardVideoLoaded()) {
 					videoRewardButtonIcon.gameObject.SetActive(false);
 					videoRewardGrayIcon.gameObject.SetActive(true);

@@ -11,6 +11,5 @@ public enum SoundType {
     Game_Blob_Spring_01,
     Game_Smurf_JumpUp_01,
     Game_Smurf_JumpUp_02,
-    Game_Smurf_JumpForward_01,
     Game_Smurf_Spring_01
 }

@@ -92,6 +92,7 @@ public class TerrainEditorCameraController : MonoBehaviour {
     {
         yield return new WaitForEndOfFrame();
         cameraMoving = active;
+        TerrainEditorController.Instance.selectActive = true;
     }
 
     public void InitCameraToSelectedObject()

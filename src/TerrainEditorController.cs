@@ -106,7 +106,7 @@ public class TerrainEditorController : MonoBehaviour
       
         if ((Input.GetMouseButtonUp(0) || (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled))) && this.selectActive && !TerrainEditorCameraController.Instance.cameraMoving)
         {
-			Vector3 position = Input.GetTouch(0).position;
+			Vector3 position = TerrainEditorInput.GetPointerPosition();
             float cameraDistanceFromCanvas = this.gameObjectCanvas.transform.position.z - mainCamera.transform.position.z;
             Vector3 screenPosition = new Vector3(position.x, position.y, cameraDistanceFromCanvas);
 

@@ -14,8 +14,10 @@ namespace com.dalbetra.game
 
         private static MainActivity instance = new MainActivity();
 
+        /// <summary>Asked once a run, when InteractiveManager wakes: the activity has signed the player in and answers LoginCallBack.</summary>
         public static MainActivity getInstance()
         {
+            UnitySendMessage("LoginCallBack", "");
             return instance;
         }
 

@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Starts the engine as the host does, over a fresh save folder, and reaches scene objects.
+/// </summary>
+public static class World
+{
+    public static void Start(string scene)
+    {
+        Program.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// A scene loaded through SceneLoader with its data, as the menus load the Game scene.
+    /// </summary>
+    public static void Start(int scene, Hashtable data)
+    {
+        Program.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        SceneLoader.LoadLevel(scene, data);
+        Engine.Frame();
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+}
