@@ -97,7 +97,6 @@ public static class MainMenuScene
         controller.prefabDatabasePrefab = Ui.Prefab<Database>("Database");
         controller.configDatabasePrefab = Ui.Prefab<ConfigDatabase>("ConfigDatabase");
         controller.saveDatabasePrefab = Ui.Prefab<SaveDatabase>("SaveDatabase");
-        controller.sectionDatabasePrefab = Ui.Prefab<SectionDatabase>("SectionDatabase");
         controller.saveManagerPrefab = Ui.Prefab<SaveManager>("SaveManager");
         controller.dailyEventControllerPrefab = Ui.Prefab<DailyEventController>("DailyEventController");
         controller.menuSystem = menuSystem;

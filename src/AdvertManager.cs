@@ -12,19 +12,7 @@ public class AdvertManager
         Failed
     }
 
-    private static AdvertManager instance;
-
-    public static AdvertManager Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new AdvertManager();
-            }
-            return instance;
-        }
-    }
+    public static readonly AdvertManager Instance = new AdvertManager();
 
     private AdNetwork network = new AdNetwork();
 

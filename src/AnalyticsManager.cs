@@ -17,9 +17,8 @@ public static class AnalyticsManager {
         LogEvent(name, parameters);
     }
 
-    // Callers pass null for no parameters.
     public static void LogEvent(string name, Dictionary<string, string> parameters) {
-        PluginManager.Instance.Analytics.LogEvent(name, parameters ?? new Dictionary<string, string>());
+        PluginManager.Instance.Analytics.LogEvent(name, parameters);
     }
 
     /// <summary>

@@ -45,7 +45,6 @@ public class BallController : MonoBehaviour, IBeatListener, IInputListener {
 
     public void Play(float beatLength) {
         lane = Lane();
-        onLaneChange(lane);
     }
 
     public void Stop() {

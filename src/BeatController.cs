@@ -7,10 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BeatController : MonoBehaviour {
 
-    static BeatController instance;
-    public static BeatController Instance {
-        get { return instance; }
-    }
+    public static BeatController Instance { get; private set; }
 
     BeatTimeline timeline;
     List<IBeatListener> listeners = new List<IBeatListener>();
@@ -27,7 +24,7 @@ public class BeatController : MonoBehaviour {
     }
 
     void Awake() {
-        instance = this;
+        Instance = this;
     }
 
     public void Initialize(BeatTimeline timeline) {

@@ -8,9 +8,6 @@ public class BeatTimeline {
         this.bpm = bpm;
     }
 
-    /// <summary>
-    /// Seconds per beat.
-    /// </summary>
     public float GetBeatLength() {
         return 60f / bpm;
     }

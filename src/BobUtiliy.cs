@@ -1,9 +1,6 @@
 using UnityEngine;
 
 namespace BobtheRobot {
-    /// <summary>
-    /// Debug helpers.
-    /// </summary>
     public static class BobUtiliy {
         /// <summary>
         /// Logs the message as rich text in the given colour, e.g. "#ff0000".

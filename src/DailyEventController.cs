@@ -17,7 +17,7 @@ public class DailyEventController : MonoBehaviour {
 		Instance = this;
 	}
 
-	private static int Today {
+	public static int Today {
 		get {
 			return (int)(DateTime.Now.Date - FirstDay).TotalDays;
 		}

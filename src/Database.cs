@@ -9,7 +9,6 @@ public class Database : MonoBehaviour {
 
     [Serializable]
     public class Character {
-        public string name;
         public string spriteResourceName;
     }
 
@@ -37,9 +36,9 @@ public class Database : MonoBehaviour {
     };
 
     public CharacterEntry[] characters = {
-        new CharacterEntry { id = CharacterId.Default, character = new Character { name = "Default", spriteResourceName = "ball_default" } },
-        new CharacterEntry { id = CharacterId.Blob, character = new Character { name = "Blob", spriteResourceName = "ball_blob" } },
-        new CharacterEntry { id = CharacterId.Smurf, character = new Character { name = "Smurf", spriteResourceName = "ball_smurf" } }
+        new CharacterEntry { id = CharacterId.Default, character = new Character { spriteResourceName = "ball_default" } },
+        new CharacterEntry { id = CharacterId.Blob, character = new Character { spriteResourceName = "ball_blob" } },
+        new CharacterEntry { id = CharacterId.Smurf, character = new Character { spriteResourceName = "ball_smurf" } }
     };
 
     static LevelPack Pack(int number) {

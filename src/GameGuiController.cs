@@ -7,10 +7,7 @@ using UnityEngine;
 /// </summary>
 public class GameGuiController : MonoBehaviour {
 
-    static GameGuiController instance;
-    public static GameGuiController Instance {
-        get { return instance; }
-    }
+    public static GameGuiController Instance { get; private set; }
 
     public MenuSystem menuSystem;
     public IngameGui ingameGui;
@@ -21,7 +18,7 @@ public class GameGuiController : MonoBehaviour {
     public float resultsDelay = 1f;
 
     void Awake() {
-        instance = this;
+        Instance = this;
     }
 
     void Start() {

@@ -1,6 +1,3 @@
-/// <summary>
-/// What InputController reports to its listeners.
-/// </summary>
 public enum InputEventType {
     Jump,
     Back,

@@ -6,19 +6,7 @@ using UnityEngine;
 /// </summary>
 public class InternetChecker
 {
-    private static InternetChecker instance;
-
-    public static InternetChecker Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new InternetChecker();
-            }
-            return instance;
-        }
-    }
+    public static readonly InternetChecker Instance = new InternetChecker();
 
     public void IsConnected(Action<bool> callback)
     {

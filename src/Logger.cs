@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The game's log, written to Unity's console.
-/// </summary>
 public static class Logger {
     public static void Log(string message) {
         Debug.Log(message);

@@ -10,7 +10,6 @@ public class MainMenuController : MonoBehaviour {
     public Database prefabDatabasePrefab;
     public ConfigDatabase configDatabasePrefab;
     public SaveDatabase saveDatabasePrefab;
-    public SectionDatabase sectionDatabasePrefab;
     public SaveManager saveManagerPrefab;
     public DailyEventController dailyEventControllerPrefab;
 
@@ -21,16 +20,15 @@ public class MainMenuController : MonoBehaviour {
     private Hashtable levelData;
 
     void Awake() {
-        Instantiate(prefabDatabasePrefab).transform.parent = transform;
-        ConfigDatabase configDatabase = Instantiate(configDatabasePrefab);
-        configDatabase.transform.parent = transform;
-        SaveDatabase saveDatabase = Instantiate(saveDatabasePrefab);
-        saveDatabase.transform.parent = transform;
-        Instantiate(sectionDatabasePrefab).transform.parent = transform;
-        SaveManager saveManager = Instantiate(saveManagerPrefab);
-        saveManager.transform.parent = transform;
-        saveManager.Init(saveDatabase, configDatabase);
-        Instantiate(dailyEventControllerPrefab).transform.parent = transform;
+        Make(prefabDatabasePrefab);
+        Make(saveManagerPrefab).Init(Make(saveDatabasePrefab), Make(configDatabasePrefab));
+        Make(dailyEventControllerPrefab);
+    }
+
+    T Make<T>(T prefab) where T : Component {
+        T made = Instantiate(prefab);
+        made.transform.parent = transform;
+        return made;
     }
 
     /// <summary>

@@ -1,6 +1,3 @@
-/// <summary>
-/// Whether the ingame music picker is open.
-/// </summary>
 public enum MusicSelectState {
     Hidden,
     Selecting

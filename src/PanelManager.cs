@@ -55,7 +55,6 @@ public class PanelManager : MonoBehaviour {
 				instance = Instantiate(panel);
 				instance.transform.SetParent(transform);
 				instance.transform.localScale = Vector3.one;
-				instance.gameObject.SetActive(false);
 				instances[panel] = instance;
 			}
 			panel = instance;

@@ -1,6 +1,3 @@
-/// <summary>
-/// Build platforms PlatformChecker can report.
-/// </summary>
 public enum PlatformTypes {
     Windows,
     WebGL,

@@ -3,21 +3,9 @@
 /// </summary>
 public class PluginManager
 {
-    private static PluginManager instance;
+    public static readonly PluginManager Instance = new PluginManager();
 
-    public static PluginManager Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new PluginManager();
-            }
-            return instance;
-        }
-    }
-
-    public GamePlatform GamePlatform { get; private set; } = new GamePlatform();
-    public Analytics Analytics { get; private set; } = new Analytics();
-    public Microtransactions Microtransactions { get; private set; } = new Microtransactions();
+    public GamePlatform GamePlatform { get; } = new GamePlatform();
+    public Analytics Analytics { get; } = new Analytics();
+    public Microtransactions Microtransactions { get; } = new Microtransactions();
 }

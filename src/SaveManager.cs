@@ -18,7 +18,6 @@ public class SaveManager : MonoBehaviour {
     }
 
     public void Init(SaveDatabase saveDatabase, ConfigDatabase configDatabase) {
-        Instance = this;
         this.saveDatabase = saveDatabase;
         this.configDatabase = configDatabase;
         GameController game = GameController.Instance;
@@ -200,17 +199,14 @@ public class SaveManager : MonoBehaviour {
 
     public float SoundVolume {
         get { return PlayerPrefs.GetFloat(Key("soundVolume"), 1f); }
-        set { PlayerPrefs.SetFloat(Key("soundVolume"), value); PlayerPrefs.Save(); }
     }
 
     public bool TapIndicator {
         get { return GetInt("tapIndicator", 1) == 1; }
-        set { SetBool("tapIndicator", value); }
     }
 
     public CloudSaveAutoSync AutoSync {
         get { return (CloudSaveAutoSync)GetInt("autoSync", (int)CloudSaveAutoSync.On); }
-        set { SetInt("autoSync", (int)value); }
     }
     #endregion
 
@@ -289,7 +285,7 @@ public class SaveManager : MonoBehaviour {
     }
 
     static string DailyKey() {
-        return "daily." + (int)(DateTime.Now.Date - new DateTime(2000, 1, 1)).TotalDays;
+        return "daily." + DailyEventController.Today;
     }
 
     static string CoinKey(string owner, Position position) {

@@ -18,11 +18,10 @@ public static class SceneLoader {
     }
 
     /// <summary>
-    /// The flag (true only for the daily challenge) changes nothing in how the scene loads; it is
-    /// accepted and ignored.
+    /// The flag changes nothing in how the scene loads.
     /// </summary>
     public static void LoadLevel(int scene, bool flag) {
-        LoadLevel(scene, new Hashtable());
+        LoadLevel(scene);
     }
 
     public static void LoadLevel(int scene, bool flag, Hashtable data) {

@@ -27,28 +27,23 @@ public class StoreGui : MenuPanel {
 	}
 
 	public void PurchaseItem(Products product) {
-		foreach (StoreItem item in items) {
-			if (item.productToBuy != product) {
-				continue;
-			}
-			switch (product) {
-			case Products.shieldForever:
-				item.ButtonShieldForever();
-				break;
-			case Products.smallCoin1000:
-				item.ButtonBuyPressed1000();
-				break;
-			case Products.OpenAllMap:
-				item.ButtonOpenAllMap();
-				break;
-			case Products.FreeCheckpoints:
-				item.ButtonBuyFreePoint();
-				break;
-			case Products.GiftPack51:
-				item.ButtonBuy51PackGift();
-				break;
-			}
-			return;
+		StoreItem item = System.Array.Find(items, i => i.productToBuy == product);
+		switch (product) {
+		case Products.shieldForever:
+			item.ButtonShieldForever();
+			break;
+		case Products.smallCoin1000:
+			item.ButtonBuyPressed1000();
+			break;
+		case Products.OpenAllMap:
+			item.ButtonOpenAllMap();
+			break;
+		case Products.FreeCheckpoints:
+			item.ButtonBuyFreePoint();
+			break;
+		case Products.GiftPack51:
+			item.ButtonBuy51PackGift();
+			break;
 		}
 	}
 

@@ -9,16 +9,13 @@ using UnityEngine.UI;
 /// </summary>
 public class TerrainEditorPanelController : MonoBehaviour {
 
-    static TerrainEditorPanelController instance;
-    public static TerrainEditorPanelController Instance {
-        get { return instance; }
-    }
+    public static TerrainEditorPanelController Instance { get; private set; }
 
     public Text statusBar;
     public RectTransform block;
 
     void Awake() {
-        instance = this;
+        Instance = this;
     }
 
     public void WarningToStatusBar(string text) {

@@ -8,9 +8,6 @@ public class TileData {
     public Position position;
     public PickupData pickupData;
 
-    public TileData() {
-    }
-
     /// <summary>
     /// A copy that shares nothing with this one: the pickup is copied too.
     /// </summary>

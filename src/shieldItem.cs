@@ -22,18 +22,9 @@ public class shieldItem {
     };
 
     /// <summary>
-    /// shield3Forever gives 3 lives for nothing (the shieldForever product is already paid);
-    /// nil gives no life.
+    /// One of the buyable shields; the forever shield's 3 lives come from IngameGui.
     /// </summary>
     public static shieldItem GetItem(preGameStore type) {
-        if (type == preGameStore.shield3Forever) {
-            return new shieldItem(type, 3, 0);
-        }
-        foreach (shieldItem item in buyable) {
-            if (item.type == type) {
-                return item;
-            }
-        }
-        return new shieldItem(preGameStore.nil, 0, 0);
+        return System.Array.Find(buyable, item => item.type == type);
     }
 }

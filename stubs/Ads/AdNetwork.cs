@@ -9,13 +9,9 @@ public class AdNetwork
     public void LoadRewardVideo(Action<bool> callback)
     {
         IsRewardVideoLoaded = true;
-        if (callback != null)
-        {
-            callback(true);
-        }
+        callback?.Invoke(true);
     }
 
-    /// <summary>Answers true: the video was watched to its end.</summary>
     public void ShowRewardVideo(Action<bool> callback)
     {
         IsRewardVideoLoaded = false;

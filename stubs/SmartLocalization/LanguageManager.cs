@@ -8,17 +8,8 @@ namespace SmartLocalization {
     /// # are comments, "\n" in a value is a newline.
     /// </summary>
     public class LanguageManager {
-        static LanguageManager instance;
+        public static readonly LanguageManager Instance = new LanguageManager();
         readonly Dictionary<string, string> texts = new Dictionary<string, string>();
-
-        public static LanguageManager Instance {
-            get {
-                if (instance == null) {
-                    instance = new LanguageManager();
-                }
-                return instance;
-            }
-        }
 
         LanguageManager() {
             foreach (string line in Resources.Load<TextAsset>("Language").text.Split('\n')) {

@@ -16,7 +16,6 @@ namespace UnityEngine {
 
 		public void Call(string methodName, params object[] args) { Invoke(false, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Result<T>(Invoke(false, methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { Invoke(true, methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Invoke(true, methodName, args)); }
 
 		public void Dispose() { }
@@ -25,14 +24,12 @@ namespace UnityEngine {
 			if (type == null) {
 				return null;
 			}
-			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-			foreach (MethodInfo method in type.GetMethods(flags)) {
-				if (method.Name == methodName && method.GetParameters().Length == args.Length) {
-					return method.Invoke(isStatic ? null : instance, args);
-				}
+			MethodInfo method = Messages.Find(type, methodName, args.Length, isStatic);
+			if (method == null) {
+				Debug.LogError("AndroidJavaObject: no method " + methodName + " on " + type.FullName);
+				return null;
 			}
-			Debug.LogError("AndroidJavaObject: no method " + methodName + " on " + type.FullName);
-			return null;
+			return method.Invoke(isStatic ? null : instance, args);
 		}
 
 		// A returned object that is no string or primitive comes back wrapped, as Java objects do.

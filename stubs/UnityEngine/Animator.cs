@@ -1,10 +1,8 @@
-// Stands in for Unity's Animator: it keeps its parameters and the state last played; nothing animates.
+// Stands in for Unity's Animator: it keeps its bool parameters; nothing animates.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Animator : Behaviour {
-		public float speed = 1f;
-		public string playedState;
 		Dictionary<int, bool> bools = new Dictionary<int, bool>();
 
 		// A stable hash of the name (the same in every run).
@@ -16,15 +14,7 @@ namespace UnityEngine {
 			return hash;
 		}
 
-		public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
 		public void SetBool(int id, bool value) { bools[id] = value; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		public bool GetBool(int id) { bool value; return bools.TryGetValue(id, out value) && value; }
-
-		// A trigger is kept as a bool parameter set true.
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void SetTrigger(int id) { SetBool(id, true); }
-
-		public void Play(string stateName) { playedState = stateName; }
+		public bool GetBool(string name) { return bools.GetValueOrDefault(StringToHash(name)); }
 	}
 }

@@ -8,26 +8,11 @@ namespace UnityEngine {
 	}
 
 	public class AudioClip : Object {
-		public int samples;
-		public int channels;
-		public int frequency;
-
-		public float length {
-			get { return (float)samples / frequency; }
-		}
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-			AudioClip clip = new AudioClip();
-			clip.name = name;
-			clip.samples = lengthSamples;
-			clip.channels = channels;
-			clip.frequency = frequency;
-			return clip;
-		}
+		public float length { get; private set; }
 
 		// Host-facing: a silent clip of the given length in seconds.
 		public static AudioClip Silent(string name, float length) {
-			return Create(name, (int)(length * 44100), 2, 44100, false);
+			return new AudioClip { name = name, length = length };
 		}
 	}
 
@@ -37,7 +22,6 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		float pitchValue = 1f;
@@ -104,13 +88,6 @@ namespace UnityEngine {
 		public void Pause() {
 			Advance();
 			paused = true;
-		}
-
-		public void UnPause() {
-			if (paused) {
-				paused = false;
-				since = AudioSettings.dspTime;
-			}
 		}
 
 		public void Stop() {

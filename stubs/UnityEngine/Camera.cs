@@ -3,19 +3,6 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public Color backgroundColor = Color.black;
-
-		// The first enabled camera of an active object tagged "MainCamera".
-		public static Camera main {
-			get {
-				foreach (Camera cam in FindObjectsOfType<Camera>()) {
-					if (cam.CompareTag("MainCamera")) {
-						return cam;
-					}
-				}
-				return null;
-			}
-		}
 
 		float UnitsPerPixel {
 			get { return 2f * orthographicSize / Screen.height; }

@@ -12,15 +12,14 @@ namespace UnityEngine {
 		static readonly Assembly engine = typeof(Object).Assembly;
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays) {
+		internal static Object Clone(Object original) {
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
 			GameObject copy = Make(src, map, pairs);
 			copy.name = src.name + "(Clone)";
 			foreach ((Component a, Component b) in pairs) CopyFields(a, b, a.GetType(), map);
-			if (parent != null) copy.tr.SetParent(parent, worldStays);
-			if (copy.activeInHierarchy) Engine.Propagate(copy, true);
+			Engine.Propagate(copy, true);
 			return map[original];
 		}
 
@@ -34,7 +33,7 @@ namespace UnityEngine {
 			foreach (Component c in s.components) {
 				if (c is Transform) continue;
 				var n = (Component)Activator.CreateInstance(c.GetType(), true);
-				if (c is Behaviour b) ((Behaviour)n).SetEnabledRaw(b.enabled);
+				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled; // not awake yet: only the flag
 				g.Attach(n);
 				map[c] = n;
 				pairs.Add((c, n));
@@ -64,7 +63,7 @@ namespace UnityEngine {
 		}
 
 		static bool Serializable(Type t) {
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
 			return PlainSerializable(t);
@@ -106,7 +105,7 @@ namespace UnityEngine {
 				CopyFields(v, result, t, map);
 				return true;
 			}
-			return eng;
+			return false; // other collections (an Animator's parameters): each copy keeps its own
 		}
 
 		// A listener bound to an object of the copied hierarchy is bound to its copy.

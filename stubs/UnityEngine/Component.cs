@@ -12,29 +12,26 @@ namespace UnityEngine {
 		public string tag { get => go.tag; set => go.tag = value; }
 		internal override string GetName() => go.name;
 		internal override void SetName(string value) { go.name = value; }
-		public bool CompareTag(string tag) => go.tag == tag;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>(bool includeInactive = false) {
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default;
+		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-			go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-			go.BroadcastMessage(methodName, parameter, options);
-
-		internal virtual bool EnabledFlag => true;
+		public T GetComponentInParent<T>() {
+			for (Transform t = transform; t != null; t = t.parentT) {
+				if (!t.go.activeInHierarchy) continue;
+				foreach (Component c in t.go.components) if (c is T found) return found;
+			}
+			return default;
+		}
 
 		// Called when the object is active in hierarchy: Awake once, then OnEnable when enabled.
 		internal void Wake() {
 			if (destroyed) return;
 			if (!awoken) { awoken = true; Messages.Call(this, "Awake"); }
-			if (!onEnabled && !destroyed && EnabledFlag && go.activeInHierarchy) { onEnabled = true; Messages.Call(this, "OnEnable"); }
+			if (!onEnabled && !destroyed && (!(this is Behaviour b) || b.enabled) && go.activeInHierarchy) { onEnabled = true; Messages.Call(this, "OnEnable"); }
 		}
 		internal void Sleep() {
 			if (onEnabled) { onEnabled = false; Messages.Call(this, "OnDisable"); }
@@ -43,18 +40,15 @@ namespace UnityEngine {
 
 	public class Behaviour : Component {
 		bool isEnabled = true;
-		internal override bool EnabledFlag => isEnabled;
 		public bool enabled {
 			get => isEnabled;
 			set {
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (!awoken || Engine.deferring || !go.activeInHierarchy) return;
+				if (!awoken || !go.activeInHierarchy) return;
 				if (value) Wake(); else Sleep();
 			}
 		}
-		internal void SetEnabledRaw(bool value) { isEnabled = value; }
-		public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -65,14 +59,10 @@ namespace UnityEngine {
 			}
 			return Coroutines.Start(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() => Coroutines.Stop(this);
 
 		// Scaled time; the method is found by name, any visibility.
 		public void Invoke(string methodName, float time) => Coroutines.invokes.Add(new Coroutines.Invocation {
 			owner = this, method = methodName, at = Time.time_ + time, frame = Time.frameCount });
-		public void CancelInvoke() => Coroutines.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-		public void CancelInvoke(string methodName) => Coroutines.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-		public bool IsInvoking(string methodName) => Coroutines.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
 	}
 }

@@ -63,20 +63,20 @@ namespace UnityEngine {
 			Coroutines.Resume();
 			Each(c => { if (c.started) Messages.Call(c, "LateUpdate"); });
 			Coroutines.EndOfFrame();
-			while (doomed.Exists(d => d.at <= Time.time_)) {
-				var due = doomed.FindAll(d => d.at <= Time.time_);
+			List<(Object obj, double at)> due;
+			while ((due = doomed.FindAll(d => d.at <= Time.time_)).Count > 0) {
 				doomed.RemoveAll(d => d.at <= Time.time_);
 				foreach (var d in due) DestroyNow(d.obj);
 			}
 			SceneManager.LoadPending();
 		}
 
-		// Enabled components of active objects, as they stand when the pass begins.
-		static void Each(Action<Component> act) {
+		// Enabled components of active objects (or all of their components), as they stand when the pass begins.
+		static void Each(Action<Component> act, bool enabledOnly = true) {
 			foreach (GameObject go in objects.ToArray()) {
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray())
-					if (!c.destroyed && c.onEnabled) act(c);
+					if (!c.destroyed && (c.onEnabled || !enabledOnly)) act(c);
 			}
 		}
 
@@ -97,11 +97,7 @@ namespace UnityEngine {
 		}
 
 		// Wakes what was made while waking was deferred (scene building), in creation order.
-		internal static void WakeAll() {
-			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.activeInHierarchy)
-					foreach (Component c in go.components.ToArray()) c.Wake();
-		}
+		internal static void WakeAll() => Each(c => c.Wake(), false);
 
 		internal static void DestroyNow(Object obj) {
 			if (obj.destroyed) return;
@@ -110,21 +106,20 @@ namespace UnityEngine {
 				DestroyTree(go);
 			} else if (obj is Component c && !(c is Transform)) {
 				c.go.components.Remove(c);
-				Retire(c, c.go.activeInHierarchy);
+				Retire(c);
 			} else obj.destroyed = true;
 		}
 		static void DestroyTree(GameObject go) {
-			bool active = go.activeInHierarchy;
-			foreach (Component c in go.components.ToArray()) Retire(c, active);
+			foreach (Component c in go.components.ToArray()) Retire(c);
 			foreach (Transform child in go.tr.children.ToArray()) DestroyTree(child.go);
 			objects.Remove(go);
 			prefabs.Remove(go);
 			go.destroyed = true;
 		}
-		static void Retire(Component c, bool active) {
+		static void Retire(Component c) {
 			if (c.destroyed) return;
-			if (active) c.Sleep();
-			if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
+			c.Sleep();
+			if (c is MonoBehaviour mb) mb.StopAllCoroutines();
 			if (c.awoken) Messages.Call(c, "OnDestroy");
 			c.destroyed = true;
 		}

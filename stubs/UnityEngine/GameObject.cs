@@ -10,21 +10,15 @@ namespace UnityEngine {
 		internal Transform tr;
 		internal bool active = true, isPrefab, ddol;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			tr = new Transform();
 			Attach(tr);
 			Engine.objects.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string tag) => this.tag == tag;
 		public Transform transform => tr;
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		// Prefabs (Engine.Prefab) and their parts are never active in hierarchy.
 		public bool activeInHierarchy => active && (tr.parentT == null ? !isPrefab : tr.parentT.go.activeInHierarchy);
@@ -41,8 +35,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(type)) {
 				if (!type.IsInstanceOfType(tr)) tr.ReplaceWith((Transform)Activator.CreateInstance(type, true));
 				return tr;
@@ -58,16 +51,7 @@ namespace UnityEngine {
 			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() {
-			var list = new List<T>();
-			foreach (Component c in components) if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			var list = new List<T>();
 			Collect(this, includeInactive, list);
@@ -78,24 +62,15 @@ namespace UnityEngine {
 			foreach (Component c in go.components) if (c is T t) list.Add(t);
 			foreach (Transform child in go.tr.children) Collect(child.go, includeInactive, list);
 		}
-		public T GetComponentInParent<T>() {
-			for (Transform t = tr; t != null; t = t.parentT) {
-				if (!t.go.activeInHierarchy) continue;
-				foreach (Component c in t.go.components) if (c is T found) return found;
-			}
-			return default;
-		}
 
 		// Active objects only, in creation order.
 		public static GameObject Find(string name) => Engine.objects.Find(go => go.name == name && go.activeInHierarchy);
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(go => go.tag == tag && go.activeInHierarchy);
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			if (!Broadcast(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");

@@ -1,15 +1,12 @@
 // Stands in for UnityEngine.Input: what the host sets (buttons, mouse button 0, touches); the down and
 // up edges are worked out at the start of each frame. Mouse button 0 is the button "mouse0".
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch {
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -35,16 +32,9 @@ namespace UnityEngine {
 
 		public static bool GetButton(string buttonName) => held.Contains(buttonName);
 		public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
-		public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
-		public static bool GetMouseButton(int button) => GetButton("mouse" + button);
-		public static bool GetMouseButtonDown(int button) => GetButtonDown("mouse" + button);
-		public static bool GetMouseButtonUp(int button) => GetButtonUp("mouse" + button);
+		public static bool GetMouseButtonUp(int button) => up.Contains("mouse" + button);
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount => touchList.Length;
-		public static Touch[] touches => (Touch[])touchList.Clone();
-		public static Touch GetTouch(int index) {
-			if (index < 0 || index >= touchList.Length) throw new ArgumentException("Index out of bounds.");
-			return touchList[index];
-		}
+		public static Touch GetTouch(int index) => touchList[index];
 	}
 }

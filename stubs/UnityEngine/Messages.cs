@@ -6,17 +6,17 @@ using System.Reflection;
 
 namespace UnityEngine {
 	internal static class Messages {
-		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly Dictionary<(Type, string, int, bool), MethodInfo> cache = new Dictionary<(Type, string, int, bool), MethodInfo>();
 
-		// The method of that name with that many parameters, walking base classes (private ones too)
-		// down to MonoBehaviour.
-		internal static MethodInfo Find(Type type, string name, int args) {
-			if (cache.TryGetValue((type, name, args), out MethodInfo m)) return m;
+		// The method (an instance one, or a static one) of that name with that many parameters, walking
+		// base classes (private ones too) down to MonoBehaviour.
+		internal static MethodInfo Find(Type type, string name, int args, bool isStatic = false) {
+			if (cache.TryGetValue((type, name, args, isStatic), out MethodInfo m)) return m;
+			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
 			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-				foreach (MethodInfo mi in t.GetMethods(Flags))
+				foreach (MethodInfo mi in t.GetMethods(flags))
 					if (mi.Name == name && mi.GetParameters().Length == args) { m = mi; break; }
-			return cache[(type, name, args)] = m;
+			return cache[(type, name, args, isStatic)] = m;
 		}
 
 		internal static void Call(Component c, string name) => Run(c, Find(c.GetType(), name, 0), null);

@@ -1,13 +1,5 @@
-// Stands in for Unity's ParticleSystem: only whether it plays.
+// Stands in for Unity's ParticleSystem: a component the game holds; nothing is emitted.
 namespace UnityEngine {
 	public class ParticleSystem : Component {
-		bool playing;
-
-		public bool isPlaying {
-			get { return playing; }
-		}
-
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
 	}
 }

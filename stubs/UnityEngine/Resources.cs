@@ -9,12 +9,11 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		// Only text assets: <base>/Resources/<path>.txt; null when missing.
-		public static Object Load(string path, Type type) {
+		public static T Load<T>(string path) where T : Object {
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-			if (!type.IsAssignableFrom(typeof(TextAsset)) || !File.Exists(file)) return null;
-			return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+			if (!typeof(T).IsAssignableFrom(typeof(TextAsset)) || !File.Exists(file)) return null;
+			return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } as T;
 		}
 	}
 }

@@ -5,12 +5,11 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene {
 		internal int handle;
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 		// Only the active scene has roots; the ones kept by DontDestroyOnLoad are not among them.
 		public GameObject[] GetRootGameObjects() => handle != 0 && handle == SceneManager.active.handle ? Engine.SceneRoots() : new GameObject[0];
 	}
@@ -34,7 +33,7 @@ namespace UnityEngine.SceneManagement {
 			string sceneName = pending;
 			pending = null;
 			foreach (GameObject root in Engine.SceneRoots()) Engine.DestroyNow(root);
-			active = new Scene { handle = ++loads, name = sceneName, buildIndex = buildList.IndexOf(sceneName) };
+			active = new Scene { handle = ++loads, name = sceneName };
 			Engine.deferring = true;
 			try { Engine.SceneBuilder?.Invoke(sceneName); }
 			finally { Engine.deferring = false; }

@@ -3,6 +3,5 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width => 1080;
 		public static int height => 1920;
-		public static float dpi => 420f;
 	}
 }

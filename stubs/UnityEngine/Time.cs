@@ -4,11 +4,8 @@ namespace UnityEngine {
 		internal static double time_, unscaledTime_;
 		public static float time => (float)time_;
 		public static float unscaledTime => (float)unscaledTime_;
-		public static float realtimeSinceStartup => (float)unscaledTime_;
 		public static float deltaTime => Engine.FrameTime * timeScale;
-		public static float unscaledDeltaTime => Engine.FrameTime;
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; internal set; }
 	}
 }

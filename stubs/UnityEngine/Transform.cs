@@ -1,24 +1,23 @@
 // Stands in for UnityEngine.Transform and RectTransform: a hierarchy with plain position maths
-// (position = parent.position + localPosition; rotation and scale do not enter it).
-using System.Collections;
+// (position = parent.position + localPosition; rotation and scale do not enter it). Rotate adds its
+// angles to the object's own: exact for turns about one axis, the only kind the game makes.
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		Vector3 localAngles;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Vector3 position {
 			get => parentT == null ? localPosition : parentT.position + localPosition;
 			set => localPosition = parentT == null ? value : value - parentT.position;
 		}
-		public Quaternion rotation => parentT == null ? localRotation : parentT.rotation * localRotation;
-		public Vector3 eulerAngles => rotation.eulerAngles;
-		public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
-		public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
+		public Vector3 eulerAngles => Wrap(parentT == null ? localAngles : parentT.eulerAngles + localAngles);
+		public void Rotate(float xAngle, float yAngle, float zAngle) => localAngles = Wrap(localAngles + new Vector3(xAngle, yAngle, zAngle));
+		static Vector3 Wrap(Vector3 e) => new Vector3(Mathf.Repeat(e.x, 360), Mathf.Repeat(e.y, 360), Mathf.Repeat(e.z, 360));
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -35,13 +34,10 @@ namespace UnityEngine {
 		}
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-		public Transform Find(string n) => children.Find(c => c.go.name == n);
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		internal virtual void CopyFrom(Transform o) {
-			localPosition = o.localPosition; localRotation = o.localRotation; localScale = o.localScale;
+			localPosition = o.localPosition; localAngles = o.localAngles; localScale = o.localScale;
 		}
 		// AddComponent<RectTransform>() swaps the object's Transform for the new one.
 		internal void ReplaceWith(Transform t) {
@@ -61,15 +57,9 @@ namespace UnityEngine {
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition {
-			get => localPosition;
-			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-		}
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 		internal override void CopyFrom(Transform o) {
 			base.CopyFrom(o);
-			if (o is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; sizeDelta = r.sizeDelta; pivot = r.pivot; }
+			if (o is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; sizeDelta = r.sizeDelta; }
 		}
 	}
 }

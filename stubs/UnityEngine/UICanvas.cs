@@ -6,7 +6,6 @@ namespace UnityEngine {
 	public class Canvas : Behaviour {
 		public Camera worldCamera;
 		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-		public int sortingOrder;
 	}
 
 	public class CanvasGroup : Behaviour {
@@ -19,8 +18,5 @@ namespace UnityEngine {
 namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform))]
 	public class GridLayoutGroup : MonoBehaviour {
-		public Vector2 cellSize = new Vector2(100f, 100f);
-		public Vector2 spacing = Vector2.zero;
-		public int constraintCount = 2;
 	}
 }

@@ -3,23 +3,13 @@ namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : MonoBehaviour {
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
-	public class MaskableGraphic : Graphic {
-	}
-
-	public class Text : MaskableGraphic {
+	public class Text : Graphic {
 		public string text = "";
 	}
 
-	public class Image : MaskableGraphic {
+	public class Image : Graphic {
 		public Sprite sprite;
-		float fill = 1f;
-
-		public float fillAmount {
-			get { return fill; }
-			set { fill = Mathf.Clamp01(value); }
-		}
 	}
 }

@@ -7,23 +7,13 @@ namespace UnityEngine.UI {
 		public Color normalColor;
 		public Color highlightedColor;
 		public Color pressedColor;
-		public Color disabledColor;
-
-		public static ColorBlock defaultColorBlock {
-			get {
-				ColorBlock block;
-				block.normalColor = Color.white;
-				block.highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f);
-				block.pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f);
-				block.disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f);
-				return block;
-			}
-		}
 	}
 
 	public class Selectable : MonoBehaviour {
 		public bool interactable = true;
-		public ColorBlock colors = ColorBlock.defaultColorBlock;
+		// Unity's default colours.
+		public ColorBlock colors = new ColorBlock { normalColor = Color.white,
+			highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f) };
 
 		// Like Unity: a CanvasGroup above with interactable off makes the selectable not interactable.
 		public bool IsInteractable() {
@@ -37,10 +27,6 @@ namespace UnityEngine.UI {
 				}
 			}
 			return true;
-		}
-
-		public void Select() {
-			EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 	}
 
