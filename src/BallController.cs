@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Moves the ball one column a beat over the level's tiles. A jump in time climbs onto a tile one
 /// higher, or flies over a one-column gap and lands on the next beat; without one the ball steps on
-/// at its height. No tile to land on, or a higher one in its way, kills it; the last column
+/// at its height. No tile to land on, or a higher one in its way, kills it, unless a shield
+/// (IngameGui.Life) is spent to put it back on the last tile it stood on; the last column
 /// finishes the stage.
 /// </summary>
 public class BallController : MonoBehaviour, IBeatListener, IInputListener {
@@ -26,6 +27,7 @@ public class BallController : MonoBehaviour, IBeatListener, IInputListener {
 
     Level level;
     int lastColumn;
+    Position lastTile;
     int pendingBeat = -1;
     bool airborne;
     LaneType lane;
@@ -38,6 +40,7 @@ public class BallController : MonoBehaviour, IBeatListener, IInputListener {
         ballObject.transform.SetParent(transform);
         ball = ballObject.AddComponent<Ball>();
         Place(position);
+        lastTile = position;
         JumpTime = -1f;
         GameController.Instance.beatController.AddBeatListener(this);
         GameController.Instance.inputController.AddInputListener(this);
@@ -113,9 +116,16 @@ public class BallController : MonoBehaviour, IBeatListener, IInputListener {
             return;
         }
         if (!HasTile(position.index, position.height) || HasTile(position.index, position.height + 1)) {
+            if (IngameGui.Life > 0) {
+                IngameGui.Life--;
+                GameController.Instance.onShieldUsed();
+                Place(lastTile);
+                return;
+            }
             GameController.Instance.KillBall();
             return;
         }
+        lastTile = position;
         Tile tile = level.GetTile(position);
         GameController.Instance.PickUp(tile.data);
         if (level.data.checkpoints.ContainsKey(position)) {

@@ -122,6 +122,7 @@ public class IngameGui : MenuPanel, IInputListener {
 			musicHandPointer.SetActive(true);
 		} else if(GameController.Instance.IsTutorial){
 			tutorialMessage.gameObject.SetActive(true);
+			SetTutorialMessage(LanguageManager.Instance.GetTextValue("Tutorial.Message." + GameController.Instance.tutorialData.sectionNumber));
 			coinsProgress.SetActive(false);
 			dailyProgress.gameObject.SetActive(false);
 		}
@@ -377,6 +378,8 @@ public class IngameGui : MenuPanel, IInputListener {
 		} else if (GameController.Instance.IsDailyChallenge) {
 			int dailyIndex = SaveManager.Instance.GetDailyChallengeProgress().tries + 1;
 			stageInfo.ShowForDaily(dailyIndex);
+		} else if (GameController.Instance.IsTutorial) {
+			ShowTutorialStageInfo(LanguageManager.Instance.GetTextValue("Tutorial.Title." + GameController.Instance.tutorialData.sectionNumber));
 		}
 	}
 

@@ -200,6 +200,24 @@ public class GameTests
         Assert.Equal(GameState.FinishedFailed, game.state);
     }
 
+    // testtube's beat 1 steps into nothing: the shield puts the ball back on (1, 1), beat 2 does it again.
+    [Fact]
+    public void AShieldSavesTheBallOnceOntoItsLastTile()
+    {
+        GameController game = Load(new Hashtable());
+        IngameGui.Life = 1;
+        int used = 0;
+        game.onShieldUsed += () => used++;
+        Begin(game);
+        After(1);
+        Assert.Equal(GameState.Playing, game.state);
+        Assert.Equal(0, IngameGui.Life);
+        Assert.Equal(1, used);
+        Assert.Equal(new Position(1, 1), game.ballController.ball.GetPosition());
+        After(2);
+        Assert.Equal(GameState.FinishedFailed, game.state);
+    }
+
     [Fact]
     public void ACoinCollectedInAnEarlierRunCountsNoMore()
     {

@@ -67,6 +67,16 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void TheTutorialSectionShowsItsTitleAndInstruction()
+    {
+        Menu();
+        Click("Play");
+        Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Title.1"), Text("Stage"));
+        Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Message.1"), Text("TutorialText"));
+        Assert.NotEqual("", Text("TutorialText"));
+    }
+
+    [Fact]
     public void LevelSelectShowsThePackAndLoadsAnUnlockedStage()
     {
         Menu(true);

@@ -10,7 +10,6 @@ public class ResultsTests
     // The Game scene from the host's builder, loaded through SceneLoader with its data and initialized.
     static GameController Load(Hashtable data)
     {
-        IngameGui.Life = 0;
         World.Start(SceneLoader.FirstLevelScene, data);
         Engine.Run(0.2f);
         return GameController.Instance;

@@ -11,7 +11,7 @@ public static class World
 {
     public static void Start(string scene)
     {
-        Program.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        Fresh();
         SceneManager.LoadScene(scene);
         Engine.Frame();
     }
@@ -21,9 +21,16 @@ public static class World
     /// </summary>
     public static void Start(int scene, Hashtable data)
     {
-        Program.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        Fresh();
         SceneLoader.LoadLevel(scene, data);
         Engine.Frame();
+    }
+
+    // A fresh save folder, and no shields left from an earlier test: IngameGui.Life is static.
+    static void Fresh()
+    {
+        Program.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        IngameGui.Life = 0;
     }
 
     public static T Find<T>() where T : UnityEngine.Object
