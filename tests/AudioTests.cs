@@ -7,13 +7,6 @@ using Xunit;
 
 public class AudioTests
 {
-    static GameController Load(Hashtable data)
-    {
-        World.Start(SceneLoader.FirstLevelScene, data);
-        Engine.Run(0.2f);
-        return GameController.Instance;
-    }
-
     // The AudioEvents' source of that name: the music is named after its MusicType, a sound after its SoundType.
     static AudioSource Source(string name)
     {
@@ -39,7 +32,7 @@ public class AudioTests
     [Fact]
     public void MusicChangesOnASelectionStartsWithTheGameAndStopsAtItsEnd()
     {
-        GameController game = Load(new Hashtable { { GameController.DailyChallengeData, new DailyChallengeData { difficulty = DailyChallengeDifficulty.Easy } } });
+        GameController game = World.Game(new Hashtable { { GameController.DailyChallengeData, new DailyChallengeData { difficulty = DailyChallengeDifficulty.Easy } } });
         SaveManager.Instance.MusicVolume = 0.5f;
         SaveManager.Instance.MasterVolume = 0.8f;
         Assert.False(Source("Groove").isPlaying);
@@ -66,7 +59,7 @@ public class AudioTests
     [Fact]
     public void EachBallActionPlaysTheUsedCharactersSoundAtItsPitch()
     {
-        GameController game = Load(new Hashtable());
+        GameController game = World.Game(new Hashtable());
         Press("jump");
         AudioSource reveal = Source("Game_Blob_Reveal_01");
         Assert.True(reveal.isPlaying);
@@ -159,7 +152,7 @@ public class AudioTests
     [Fact]
     public void TheClockKeepsItsPositionAcrossPauseAndResumeAndMuteRestoresTheVolume()
     {
-        Load(new Hashtable());
+        World.Game(new Hashtable());
         AudioEvents audio = World.Find<AudioEvents>();
         NativeSoundSource sound = new NativeSoundSource(audio.soundSourcePrefab, audio, audio.transform, SoundType.Game_Blob_Spring_01);
         NativeMusicSource music = Music();
@@ -196,7 +189,7 @@ public class AudioTests
     [Fact]
     public void AFadeStartsOnItsBeatAndEndsSilentOrAtTheMusicVolume()
     {
-        Load(new Hashtable());
+        World.Game(new Hashtable());
         SaveManager.Instance.MusicVolume = 0.5f;
         NativeMusicSource music = Music();
         music.Play();

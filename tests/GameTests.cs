@@ -10,14 +10,6 @@ public class GameTests
     static float start;
     static float beat;
 
-    // The Game scene from the host's builder, loaded through SceneLoader with its data and initialized.
-    static GameController Load(Hashtable data)
-    {
-        World.Start(SceneLoader.FirstLevelScene, data);
-        Engine.Run(0.2f);
-        return GameController.Instance;
-    }
-
     static Hashtable Stage(string resource, int pack, int level)
     {
         return new Hashtable { { GameController.StageData, new StageData(resource, pack, level) } };
@@ -77,7 +69,7 @@ public class GameTests
     [Fact]
     public void StageLoadsWithItsHudAndATapSkipsTheDrop()
     {
-        GameController game = Load(Stage("level_1_1", 0, 0));
+        GameController game = World.Game(Stage("level_1_1", 0, 0));
 
         Assert.Equal(GameState.Initialized, game.state);
         Assert.NotNull(game.levelController.level.GetTile(new Position(27, 7)));
@@ -102,7 +94,7 @@ public class GameTests
     [Fact]
     public void PlayingClimbsCollectsSavesACheckpointShowsTheLaneAndTheTapCircle()
     {
-        GameController game = Load(Stage("level_1_1", 0, 0));
+        GameController game = World.Game(Stage("level_1_1", 0, 0));
         Begin(game);
 
         TapOn(2);
@@ -131,7 +123,7 @@ public class GameTests
     [Fact]
     public void FinishOpensTheResultsWithPointsRollingUpStarsATipAndNext()
     {
-        GameController game = Load(Stage("level_1_1", 0, 0));
+        GameController game = World.Game(Stage("level_1_1", 0, 0));
         Begin(game);
         TapOn(2, 5, 8, 11, 14, 16, 18, 22);
         After(26);
@@ -152,7 +144,7 @@ public class GameTests
     [Fact]
     public void DeathAfterACheckpointOffersItAtItsCostOrFree()
     {
-        GameController game = Load(Stage("level_1_2", 0, 1));
+        GameController game = World.Game(Stage("level_1_2", 0, 1));
         Begin(game);
         TapOn(2, 5, 9, 11, 13);
         After(17);
@@ -182,7 +174,7 @@ public class GameTests
     [InlineData(new[] { 1, 3, 6 }, 9, 10, 3, GameState.FinishedSuccess)]   // the last column
     public void BallMovesOneColumnABeat(int[] jumps, int beats, int index, int height, GameState state)
     {
-        GameController game = Load(new Hashtable());
+        GameController game = World.Game(new Hashtable());
         Begin(game);
         TapOn(jumps);
         After(beats);
@@ -193,7 +185,7 @@ public class GameTests
     [Fact]
     public void AHigherTileInTheWayKillsTheBall()
     {
-        GameController game = Load(new Hashtable());
+        GameController game = World.Game(new Hashtable());
         game.levelController.level.CreateTile(new TileData { position = new Position(1, 2) });
         Begin(game);
         After(0);
@@ -204,7 +196,7 @@ public class GameTests
     [Fact]
     public void AShieldSavesTheBallOnceOntoItsLastTile()
     {
-        GameController game = Load(new Hashtable());
+        GameController game = World.Game(new Hashtable());
         IngameGui.Life = 1;
         int used = 0;
         game.onShieldUsed += () => used++;
@@ -221,7 +213,7 @@ public class GameTests
     [Fact]
     public void ACoinCollectedInAnEarlierRunCountsNoMore()
     {
-        GameController game = Load(Stage("level_1_1", 0, 0));
+        GameController game = World.Game(Stage("level_1_1", 0, 0));
         TileData coin = game.levelController.level.GetTile(new Position(12, 5)).data;
         game.PickUp(coin);
         Assert.Equal(1, SaveManager.Instance.GetTotalCollectedCoins());

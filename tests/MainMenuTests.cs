@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Threading;
+using SmartLocalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -71,8 +72,8 @@ public class MainMenuTests
     {
         Menu();
         Click("Play");
-        Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Title.1"), Text("Stage"));
-        Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Message.1"), Text("TutorialText"));
+        Assert.Equal(LanguageManager.Instance.GetTextValue("Tutorial.Title.1"), Text("Stage"));
+        Assert.Equal(LanguageManager.Instance.GetTextValue("Tutorial.Message.1"), Text("TutorialText"));
         Assert.NotEqual("", Text("TutorialText"));
     }
 

@@ -7,14 +7,6 @@ using Xunit;
 
 public class ResultsTests
 {
-    // The Game scene from the host's builder, loaded through SceneLoader with its data and initialized.
-    static GameController Load(Hashtable data)
-    {
-        World.Start(SceneLoader.FirstLevelScene, data);
-        Engine.Run(0.2f);
-        return GameController.Instance;
-    }
-
     static Hashtable Stage(int pack, int level)
     {
         return new Hashtable { { GameController.StageData, new StageData("level_" + (pack + 1) + "_" + (level + 1), pack, level) } };
@@ -28,7 +20,7 @@ public class ResultsTests
     // Stage 2 (its checkpoint costs 5) with its checkpoint at (15, 4) reached.
     static GameController PastCheckpoint()
     {
-        GameController game = Load(Stage(0, 1));
+        GameController game = World.Game(Stage(0, 1));
         game.SaveCheckpoint(game.levelController.level.GetTile(new Position(15, 4)).data);
         return game;
     }
@@ -72,7 +64,7 @@ public class ResultsTests
     [Fact]
     public void RestartPlaysTheStageAgainCountingATryAndKeepingTheLevel()
     {
-        GameController game = Load(Stage(0, 0));
+        GameController game = World.Game(Stage(0, 0));
         Level level = game.levelController.level;
         End(game, false);
         Click("Restart");
@@ -86,7 +78,7 @@ public class ResultsTests
     [Fact]
     public void CheckpointRestartsThereForTheStagesCostCarryingTheStats()
     {
-        GameController game = Load(Stage(1, 2));
+        GameController game = World.Game(Stage(1, 2));
         TileData checkpoint = game.levelController.level.GetTile(new Position(9, 5)).data;
         game.PickUp(checkpoint);
         game.SaveCheckpoint(checkpoint);
@@ -140,7 +132,7 @@ public class ResultsTests
     [InlineData(2, 8, true, "More stages are coming soon!")]
     public void NextGoesOnOrSaysWhyNot(int pack, int level, bool allOpen, string shown)
     {
-        GameController game = Load(Stage(pack, level));
+        GameController game = World.Game(Stage(pack, level));
         SaveManager.Instance.SetLeveAllOpen(allOpen);
         End(game, true);
         Click("Next");
@@ -152,7 +144,7 @@ public class ResultsTests
     [Fact]
     public void MenuGoesBackToLevelSelectOnThisPack()
     {
-        End(Load(Stage(1, 0)), false);
+        End(World.Game(Stage(1, 0)), false);
         Click("Menu");
         Engine.Run(0.5f);
 
@@ -172,7 +164,7 @@ public class ResultsTests
     [Fact]
     public void WithNoConnectionDoubleCoinsShowsTheNoConnectionDialog()
     {
-        GameController game = Load(Stage(0, 0));
+        GameController game = World.Game(Stage(0, 0));
         game.PickUp(game.levelController.level.GetTile(new Position(12, 5)).data);
         AdvertManager.Instance.LoadRewardVideo(null);
         End(game, false);
@@ -186,7 +178,7 @@ public class ResultsTests
     [Fact]
     public void ACompletedVideoDoublesTheRunsCoinsOnce()
     {
-        GameController game = Load(Stage(0, 0));
+        GameController game = World.Game(Stage(0, 0));
         game.PickUp(game.levelController.level.GetTile(new Position(12, 5)).data);
         Online();
         End(game, false);
@@ -232,7 +224,7 @@ public class ResultsTests
     [Fact]
     public void SlotMachineOpensItsScreenAndGoesBack()
     {
-        End(Load(Stage(0, 0)), false);
+        End(World.Game(Stage(0, 0)), false);
         Click("SlotMachine");
         Assert.Equal("Slot machine", Text("SlotmachineTitle"));
         Assert.Null(GameObject.Find("Restart"));
@@ -243,7 +235,7 @@ public class ResultsTests
     [Fact]
     public void TheEighthStageAsksForARatingUntilSuppressed()
     {
-        End(Load(Stage(0, 7)), true);
+        End(World.Game(Stage(0, 7)), true);
         Assert.Equal("Enjoying the game? Please rate it!", Text("Message"));
         Click("MessageButton2");
         Click("Restart");
@@ -259,7 +251,7 @@ public class ResultsTests
     [InlineData(1, 65)]
     public void TheMenuButtonReturnsToTheMenuPayingBackAnUnusedShield(int lives, int coins)
     {
-        Load(Stage(0, 0));
+        World.Game(Stage(0, 0));
         SaveManager.Instance.AddCoinsOutsideOfStage(100);
         Click("Shield");
         Click("Shield2");
@@ -274,7 +266,7 @@ public class ResultsTests
     [Fact]
     public void AShieldPickedCostsItsCoinsAndShowsItsLives()
     {
-        GameController game = Load(Stage(0, 0));
+        GameController game = World.Game(Stage(0, 0));
         SaveManager.Instance.AddCoinsOutsideOfStage(60);
         Click("Shield");
         Assert.Equal("3 shield: 50 coins", Text("Shield3"));
@@ -298,7 +290,7 @@ public class ResultsTests
     [Fact]
     public void TheDailyMusicChoiceIsSavedShownAndTheGameStartsAfter()
     {
-        GameController game = Load(new Hashtable { { GameController.DailyChallengeData, new DailyChallengeData { difficulty = DailyChallengeDifficulty.Easy } } });
+        GameController game = World.Game(new Hashtable { { GameController.DailyChallengeData, new DailyChallengeData { difficulty = DailyChallengeDifficulty.Easy } } });
         Click("Music");
         Assert.Equal("Groove", Text("MusicName"));
         Click("Rock");
@@ -318,7 +310,7 @@ public class ResultsTests
     [InlineData(3, 177f)]
     public void TutorialSectionsPlayAtTheirTempo(int section, float bpm)
     {
-        Assert.Equal(60f / bpm, Load(Tutorial(section)).beatController.Timeline.GetBeatLength(), 4);
+        Assert.Equal(60f / bpm, World.Game(Tutorial(section)).beatController.Timeline.GetBeatLength(), 4);
     }
 
     [Theory]
@@ -326,7 +318,7 @@ public class ResultsTests
     [InlineData(3, "Green Hills")]
     public void AFinishedSectionGoesOnToTheNextTheLastToLevelSelect(int section, string shown)
     {
-        End(Load(Tutorial(section)), true);
+        End(World.Game(Tutorial(section)), true);
         Click("Next");
         Engine.Run(0.5f);
         Assert.Equal(shown, Scene == "Game" ? GameController.Instance.tutorialData.levelResource : Text("PackName"));
@@ -335,7 +327,7 @@ public class ResultsTests
     [Fact]
     public void TheSuperSecretTapsSkipTheTutorialToTheMainMenu()
     {
-        Load(Tutorial(1));
+        World.Game(Tutorial(1));
         foreach (bool longTap in new[] { false, false, false, true, false, true, false, false, false, true, true, false })
         {
             Click("SecretCorner", longTap ? 0.5f : 0f);

@@ -26,6 +26,14 @@ public static class World
         Engine.Frame();
     }
 
+    // The Game scene from the host's builder, loaded through SceneLoader with its data and initialized.
+    public static GameController Game(Hashtable data)
+    {
+        Start(SceneLoader.FirstLevelScene, data);
+        Engine.Run(0.2f);
+        return GameController.Instance;
+    }
+
     // A fresh save folder, and no shields left from an earlier test: IngameGui.Life is static.
     static void Fresh()
     {
