@@ -29,10 +29,17 @@ public class AudioEvents : MonoBehaviour {
     }
 
     void OnMusicSelected(MusicType type) {
-        music.StopAudio();
+        music.Release();
         Destroy(music.audioSource.gameObject);
         // The music select closes before a run starts, so the new music starts with the game.
         music = new NativeMusicSource(musicSourcePrefab, this, transform, type, false);
+    }
+
+    // The music source leaves the static pause and resume events with the scene.
+    void OnDestroy() {
+        if (music != null) {
+            music.Release();
+        }
     }
 
     void PlayBallAction(BallAction action) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;
@@ -137,8 +138,8 @@ public class CharacterSounds
     }
 
     /// <summary>
-    /// Groups of pitches per matching entry; empty pitch lists are skipped, so this need not align
-    /// with the sound groups.
+    /// Groups of pitches per matching entry with sounds, so group g holds the pitches of
+    /// GetAllGroupForAction's group g; its pitch list may be empty.
     /// </summary>
     public List<List<float>> GetAllPitchGroupForAction(BallActionType action)
     {
@@ -155,7 +156,7 @@ public class CharacterSounds
                 }
             }
 
-            if (thisList.Count > 0)
+            if (characterSoundList[i].eventType == action && characterSoundList[i].sound.Length > 0)
             {
                 result.Add(thisList);
             }
@@ -166,8 +167,7 @@ public class CharacterSounds
 
     /// <summary>
     /// Walks matching entries, adding each one's sound count to find which entry holds the flat
-    /// index. The upper bound is inclusive, so with entries of 2 and 3 sounds index 2 still selects
-    /// the first entry.
+    /// index. With entries of 2 and 3 sounds, index 2 selects the second entry.
     /// </summary>
     public bool IsApplyPitchList(BallActionType action, int index = 0)
     {
@@ -176,7 +176,7 @@ public class CharacterSounds
         {
             if (characterSoundList[i].eventType == action)
             {
-                if (indexAct <= index && indexAct + characterSoundList[i].sound.Length >= index)
+                if (indexAct <= index && indexAct + characterSoundList[i].sound.Length > index)
                 {
                     return characterSoundList[i].applyPitchList;
                 }
@@ -340,14 +340,16 @@ public class CharacterSoundsManager : MonoBehaviour
 
                 oldJumpBeatIndex = action.beatIndex;
 
-                if (thisCharacter.IsApplyPitchList(actionType, jumpUpIndex))
+                // The pitch flag and pitches are the chosen group's: its sounds follow those of the
+                // groups before it.
+                if (thisCharacter.IsApplyPitchList(actionType, jumpListsU.Take(jumpUpGroupID).Sum(group => group.Count) + jumpUpIndex))
                 {
-                    pitch = GetPitchValue(actionType, playMode, thisCharacter.GetAllPitchForAction(actionType, playMode), ref jumpUpPitchIndex);
+                    pitch = GetPitchValue(actionType, playMode, thisCharacter.GetAllPitchGroupForAction(actionType)[jumpUpGroupID], ref jumpUpPitchIndex);
                 }
                 
-                // When the chosen group is empty, the same group index is taken from the Blob
-                // character's groups.
-                if (jumpListsU[jumpUpGroupID].Count > 0)
+                // When the character has no jump-up sounds, the same group index is taken from the
+                // Blob character's groups.
+                if (jumpUpGroupID < jumpListsU.Count)
                 {
                     result = GetJumpSound(actionType, playMode, jumpListsU[jumpUpGroupID], ref jumpUpIndex);
                 }
@@ -363,12 +365,13 @@ public class CharacterSoundsManager : MonoBehaviour
                 List<SoundType> thisList = thisCharacter.GetAllForAction(actionType, playMode);
                 List<float> pitchList = thisCharacter.GetAllPitchForAction(actionType, playMode);
 
-                // Resets the forward sequence before reading once either index reaches the last
-                // position of the longer list; with 4 sounds and 4 pitches, indices wrap after
-                // reaching 3.
+                // Resets the forward sequence before reading once the pitch index has passed the last
+                // position of the longer list; with 4 sounds and 4 pitches, indices wrap after 3 is
+                // played. The sound index stops at its last sound, so where the sounds outnumber the
+                // pitches the sequence wraps once it reaches it.
                 int maxCount = Mathf.Max(pitchList.Count, thisList.Count);
                 maxCount--;
-                if (maxCount <= jumpForwardPitchIndex || maxCount <= jumpForwardIndex)
+                if (maxCount < jumpForwardPitchIndex || (maxCount <= jumpForwardIndex && thisList.Count > pitchList.Count))
                     ResetJumpForwardIndex();
                 
                 if (thisCharacter.IsApplyPitchList(actionType, jumpForwardIndex))

@@ -440,28 +440,30 @@ public class GameController : MonoBehaviour, IInputListener {
 
         Hashtable args = new Hashtable();
 
-        // The checkpoint analytics read stageData and assume a normal stage.
         if (fromCheckpoint && playStatsController.IsCheckpointAvaible()) {
             // A copy is stored so the new scene gets lists that are not shared with the stats
             // being torn down.
             args[CheckpointData] = new PlayStats(playStatsController.lastCheckpoint);
 
-            var logParams = new Dictionary<string, string>();
-            int packNumber = Instance.stageData.levelPackNumber;
-            int lvNumber = (packNumber * ConfigDatabase.Instance.stagesInPack) + Instance.stageData.levelNumber + 1;
+            // The checkpoint analytics count the stage, so only a normal stage logs them.
+            if (IsNormalStage) {
+                var logParams = new Dictionary<string, string>();
+                int packNumber = Instance.stageData.levelPackNumber;
+                int lvNumber = (packNumber * ConfigDatabase.Instance.stagesInPack) + Instance.stageData.levelNumber + 1;
 
-            int levelTries = SaveManager.Instance.GetLevelProgress(packNumber, Instance.stageData.levelNumber).tries;
-            logParams.Add("tries", AnalyticsManager.RoundDown(levelTries, 10).ToString());
+                int levelTries = SaveManager.Instance.GetLevelProgress(packNumber, Instance.stageData.levelNumber).tries;
+                logParams.Add("tries", AnalyticsManager.RoundDown(levelTries, 10).ToString());
 
-            int percent = Mathf.RoundToInt(PlayStats.progress * 100f);
-            logParams.Add("percent", AnalyticsManager.RoundDown(percent, 10).ToString());
+                int percent = Mathf.RoundToInt(PlayStats.progress * 100f);
+                logParams.Add("percent", AnalyticsManager.RoundDown(percent, 10).ToString());
 
-            int points = AnalyticsManager.RoundDown(PlayStats.NumberOfPointsCollected, 10);
-            logParams.Add("points", points.ToString());
+                int points = AnalyticsManager.RoundDown(PlayStats.NumberOfPointsCollected, 10);
+                logParams.Add("points", points.ToString());
 
-            logParams.Add("difficulty", LaneCalculator.GetDifficultyForHeight(Instance.ballController.ball.GetPosition().height, ConfigDatabase.Instance.levelConfig).ToString());
-            logParams.Add("totalStars", AnalyticsManager.RoundDown(SaveManager.Instance.GetTotalCollectedStars(), 10).ToString()); 
-            AnalyticsManager.LogEvent("CheckpointUsed_" + lvNumber, logParams);
+                logParams.Add("difficulty", LaneCalculator.GetDifficultyForHeight(Instance.ballController.ball.GetPosition().height, ConfigDatabase.Instance.levelConfig).ToString());
+                logParams.Add("totalStars", AnalyticsManager.RoundDown(SaveManager.Instance.GetTotalCollectedStars(), 10).ToString()); 
+                AnalyticsManager.LogEvent("CheckpointUsed_" + lvNumber, logParams);
+            }
         }
         if (IsNormalStage) {
             args[StageData] = stageData;

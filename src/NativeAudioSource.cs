@@ -143,6 +143,7 @@ public class NativeAudioSource : IBeatListener
     {
         startTime = Time.unscaledTime + time;
         paused = false;
+        stopped = false;
     }
 
     public virtual void Play()
@@ -228,7 +229,8 @@ public class NativeAudioSource : IBeatListener
             nextFadeIn = this;
         else
             nextFadeOut = this;
-        StartCoroutine(FadeStarterEnumerator(nextRate, beatLength, fadeIn, fadeTime, audioSource.volume, audioType));
+        // The start volume is passed without the prefab's ceiling, which SetVolume applies again.
+        StartCoroutine(FadeStarterEnumerator(nextRate, beatLength, fadeIn, fadeTime, audioSource.volume / defaultVolume, audioType));
     }
 
     IEnumerator FadeStarterEnumerator(float nextRate, float oneRate, bool fadeIn, float fadeTime, float myVolume, NativeAudioType audioType)
@@ -236,10 +238,13 @@ public class NativeAudioSource : IBeatListener
         // Waits one frame so the volume and position seen are those after this frame's playback
         // changes.
         yield return null;
+        // A target that wrapped past the clip end is reached only after the position has wrapped.
+        bool wrapped = Mathf.RoundToInt(GetPosition() / oneRate) > nextRate;
         while (true)
         {
             int rate = Mathf.RoundToInt((GetPosition() / oneRate));
-            if (rate >= nextRate)
+            wrapped = wrapped && rate > nextRate;
+            if (!wrapped && rate >= nextRate)
             {
                 float startTime = Time.unscaledTime;
                 StartCoroutine(FadeEnumerator(fadeIn, myVolume, audioType == NativeAudioType.Sound ? GetGameSoundVolume() : GetGameMusicVolume(), startTime, startTime + fadeTime));
@@ -247,7 +252,7 @@ public class NativeAudioSource : IBeatListener
             }
 
             // Polls four times per beat, so the fade starts up to a quarter beat after the target.
-            yield return new WaitForSeconds(oneRate / 4f);
+            yield return new WaitForSecondsRealtime(oneRate / 4f);
         }
     }
 
@@ -270,7 +275,7 @@ public class NativeAudioSource : IBeatListener
             Logger.Log("Music fade step:" + step);
             float volume = GetVolume();
             step = t + 0.33f;
-            if ((fadeIn && volume < gameVolume)
+            if ((fadeIn && volume < gameVolume * defaultVolume)
              || (!fadeIn && volume > 0f))
             {
                 if(fadeIn) 
@@ -302,7 +307,7 @@ public class NativeAudioSource : IBeatListener
                 
                 Mute(!fadeIn, true);
                 if(fadeIn)
-                    SetVolume(GetVolume());
+                    SetVolume(gameVolume);
 
                 onEndFadeIn.Invoke();
                 break;

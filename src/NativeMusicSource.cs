@@ -46,8 +46,8 @@ public class NativeMusicSource : NativeAudioSource
             }
         }
 
-        // Handlers are removed only in the finalizer, but the static events keep this object
-        // reachable, so it is never collected while subscribed.
+        // The static events keep this object reachable, so Release removes the handlers; the
+        // finalizer runs only after that.
         onResumeAllEvent += OnResume;
         onPauseAllEvent += OnPause;
     }
@@ -201,6 +201,8 @@ public class NativeMusicSource : NativeAudioSource
     public override void Release()
     {
         base.Release();
+        onResumeAllEvent -= OnResume;
+        onPauseAllEvent -= OnPause;
     }
 
     //[ BeatListener ]
@@ -242,7 +244,7 @@ public class NativeMusicSource : NativeAudioSource
 
                         if (mC.nextMusicCuts.beat == beatIndex / beatPackValue)
                         {
-                            StartCoroutine(StartNextBeat());
+                            StartCoroutine(StartNextBeat(true, mC));
                             break;
                         }
 

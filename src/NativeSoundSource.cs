@@ -38,7 +38,7 @@ public class NativeSoundSource : NativeAudioSource
 
     public static void Unload(SoundType type, NativeAudioType audioType = NativeAudioType.Sound)
     {
-        Unload(type.ToString(), NativeAudioType.Sound);
+        Unload(type.ToString(), audioType);
     }
 
     public static void UnloadAll(NativeAudioType audioType = NativeAudioType.Sound)

@@ -89,7 +89,8 @@ public class AudioTests
     }
 
     // The scene's sounds: Default and Blob hold jump-up groups [01 02 03] at pitches 1 1.06 1.12 and
-    // [03 02], forward [01 02] at 0.95 1.05 1.1 and a spring; Smurf jump-ups and a spring, no forward.
+    // [03 02] with none, forward [01 02] at 0.95 1.05 1.1 and a spring; Smurf jump-ups and a spring,
+    // no forward.
     static CharacterSoundsManager Sounds()
     {
         World.Start("Game");
@@ -110,24 +111,33 @@ public class AudioTests
         string chain = string.Join(", ", new[] { 2, 3, 4, 5 }.Select(b => Choose(sounds, CharacterId.Blob, BallActionType.JumpUp, b)));
         Assert.Contains(chain, new[] {
             "Blob_JumpUp_01 1, Blob_JumpUp_02 1.06, Blob_JumpUp_03 1.12, Blob_JumpUp_03 1.12",
-            "Blob_JumpUp_03 1, Blob_JumpUp_02 1.06, Blob_JumpUp_02 1.12, Blob_JumpUp_02 1.12" });
+            "Blob_JumpUp_03 4, Blob_JumpUp_02 4, Blob_JumpUp_02 4, Blob_JumpUp_02 4" });
 
         string group = Choose(sounds, CharacterId.Blob, BallActionType.JumpUp, 9);
-        Assert.Contains(group, new[] { "Blob_JumpUp_01 1", "Blob_JumpUp_03 1" });
+        Assert.Contains(group, new[] { "Blob_JumpUp_01 1", "Blob_JumpUp_03 4" });
         // SpringNext is the equivalent of SpringNow; a spring starts the chain's group again.
         Assert.Equal("Blob_Spring_01 4", Choose(sounds, CharacterId.Blob, BallActionType.SpringNext, 10));
         Assert.Equal(group, Choose(sounds, CharacterId.Blob, BallActionType.JumpUp, 10));
+
+        // Each group starts at its own first pitch, or at none: chains drawn often enough meet every group.
+        sounds.characterSoundsList[2].characterSoundList = new[] {
+            new CharacterSound { eventType = BallActionType.JumpUp, sound = new[] { SoundType.Game_Smurf_JumpUp_01, SoundType.Game_Smurf_JumpUp_02 }, applyPitchList = true, pitchList = new[] { 0.8f, 0.9f } },
+            new CharacterSound { eventType = BallActionType.JumpUp, sound = new[] { SoundType.Game_Smurf_JumpUp_02 }, pitchList = new float[0] },
+            new CharacterSound { eventType = BallActionType.JumpUp, sound = new[] { SoundType.Game_Smurf_JumpUp_01 }, applyPitchList = true, pitchList = new[] { 1.2f } } };
+        Assert.Equal(new[] { "Smurf_JumpUp_01 0.8", "Smurf_JumpUp_01 1.2", "Smurf_JumpUp_02 4" },
+            Enumerable.Range(0, 60).Select(i => Choose(sounds, CharacterId.Smurf, BallActionType.JumpUp, 20 + 2 * i)).Distinct().OrderBy(c => c));
     }
 
     [Fact]
     public void ForwardJumpsWrapAndARevealTakesTheFirstForwardPitch()
     {
         CharacterSoundsManager sounds = Sounds();
-        Assert.Equal(new[] { "Blob_JumpForward_01 0.95", "Blob_JumpForward_02 1.05", "Blob_JumpForward_01 0.95" },
-            new[] { 2, 3, 4 }.Select(b => Choose(sounds, CharacterId.Blob, BallActionType.JumpForward, b)));
+        // The last pitch plays on the last sound before the sequence wraps.
+        Assert.Equal(new[] { "Blob_JumpForward_01 0.95", "Blob_JumpForward_02 1.05", "Blob_JumpForward_02 1.1", "Blob_JumpForward_01 0.95" },
+            new[] { 2, 3, 4, 5 }.Select(b => Choose(sounds, CharacterId.Blob, BallActionType.JumpForward, b)));
         Assert.Equal("Blob_Reveal_01 0.95", Choose(sounds, CharacterId.Blob, BallActionType.Reveal));
         // A step plays nothing.
-        Assert.Equal(" 4", Choose(sounds, CharacterId.Blob, BallActionType.Step, 5));
+        Assert.Equal(" 4", Choose(sounds, CharacterId.Blob, BallActionType.Step, 6));
     }
 
     [Fact]
@@ -137,6 +147,9 @@ public class AudioTests
         Assert.Equal("Smurf_JumpUp_01 1", Choose(sounds, CharacterId.Smurf, BallActionType.JumpUp, 2));
         Assert.Equal("Blob_JumpForward_01 4", Choose(sounds, CharacterId.Smurf, BallActionType.JumpForward, 3));
         Assert.Equal("Blob_Reveal_01 1", Choose(sounds, CharacterId.Smurf, BallActionType.Reveal));
+        // With its spring alone, Smurf's jump-ups are Blob's.
+        sounds.characterSoundsList[2].characterSoundList = new[] { sounds.characterSoundsList[2].characterSoundList[1] };
+        Assert.Equal("Blob_JumpUp_01 4", Choose(sounds, CharacterId.Smurf, BallActionType.JumpUp, 6));
 
         sounds.characterSoundsList[2].characterSoundList = new CharacterSound[0];
         Assert.Equal("Blob_Spring_01 4", Choose(sounds, CharacterId.Smurf, BallActionType.SpringNow, 4));
@@ -187,21 +200,30 @@ public class AudioTests
     }
 
     [Fact]
-    public void AFadeStartsOnItsBeatAndEndsSilentOrAtTheMusicVolume()
+    public void AFadeStartsOnItsBeatAndEndsSilentOrAtTheMusicVolumeUnderThePrefabsCeiling()
     {
         World.Game(new Hashtable());
         SaveManager.Instance.MusicVolume = 0.5f;
+        // The prefab's volume, 0.5, is the source's ceiling.
+        World.Find<AudioEvents>().musicSourcePrefab.volume = 0.5f;
         NativeMusicSource music = Music();
         music.Play();
         music.Fade(false, 0.5f, 2);
         Engine.Run(0.4f);
-        Assert.Equal(0.5f, music.GetVolume());
+        Assert.Equal(0.25f, music.GetVolume());
+        // The fade goes down from where the volume stands: its first step, a frame in, is just under it.
+        for (int i = 0; i < 60 && music.GetVolume() == 0.25f; i++)
+        {
+            Engine.Frame();
+        }
+        Assert.InRange(music.GetVolume(), 0.24f, 0.25f);
         Engine.Run(1.5f);
         Assert.Equal(0f, music.GetVolume());
         Assert.True(music.IsDirectMute());
 
         music.Fade(true, 0.5f, 1);
         Engine.Run(1.5f);
-        Assert.Equal(0.5f, music.GetVolume());
+        Assert.Equal(0.25f, music.GetVolume());
+        Assert.False(music.IsDirectMute());
     }
 }

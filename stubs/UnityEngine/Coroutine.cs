@@ -1,5 +1,5 @@
 // Stands in for Unity's coroutines and Invoke: yield null (next frame), WaitForSeconds (scaled time),
-// WaitForEndOfFrame; anything else: one frame.
+// WaitForSecondsRealtime (unscaled time), WaitForEndOfFrame; anything else: one frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +9,10 @@ namespace UnityEngine {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
+	public sealed class WaitForSecondsRealtime {
+		internal readonly float seconds;
+		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
+	}
 	public sealed class WaitForEndOfFrame { }
 
 	public sealed class Coroutine {
@@ -16,7 +20,7 @@ namespace UnityEngine {
 		internal IEnumerator routine;
 		internal bool done, endOfFrame;
 		internal int frame;
-		internal double until;
+		internal double until, untilUnscaled;
 	}
 
 	internal static class Coroutines {
@@ -44,9 +48,10 @@ namespace UnityEngine {
 			co.frame = Time.frameCount;
 			co.endOfFrame = co.routine.Current is WaitForEndOfFrame;
 			co.until = co.routine.Current is WaitForSeconds w ? Time.time_ + w.seconds : 0;
+			co.untilUnscaled = co.routine.Current is WaitForSecondsRealtime r ? Time.unscaledTime_ + r.seconds : 0;
 		}
 
-		static bool Ready(Coroutine co) => !co.done && !co.endOfFrame && Time.frameCount > co.frame && Time.time_ >= co.until;
+		static bool Ready(Coroutine co) => !co.done && !co.endOfFrame && Time.frameCount > co.frame && Time.time_ >= co.until && Time.unscaledTime_ >= co.untilUnscaled;
 
 		// Once a frame after Update: resumes coroutines whose wait is over and fires due Invokes.
 		internal static void Resume() {
