@@ -238,8 +238,9 @@ public class NativeAudioSource : IBeatListener
         // Waits one frame so the volume and position seen are those after this frame's playback
         // changes.
         yield return null;
-        // A target that wrapped past the clip end is reached only after the position has wrapped.
-        bool wrapped = Mathf.RoundToInt(GetPosition() / oneRate) > nextRate;
+        // A target that wrapped past the clip end is reached only after the position has wrapped:
+        // the first poll finds the position past the target, and the next ones wait until it is not.
+        bool wrapped = true;
         while (true)
         {
             int rate = Mathf.RoundToInt((GetPosition() / oneRate));
