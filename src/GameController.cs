@@ -440,7 +440,7 @@ public class GameController : MonoBehaviour, IInputListener {
 
         Hashtable args = new Hashtable();
 
-        if (fromCheckpoint && playStatsController.IsCheckpointAvaible()) {
+        if (fromCheckpoint && playStatsController.IsCheckpointAvailable()) {
             // A copy is stored so the new scene gets lists that are not shared with the stats
             // being torn down.
             args[CheckpointData] = new PlayStats(playStatsController.lastCheckpoint);
@@ -545,12 +545,12 @@ public class GameController : MonoBehaviour, IInputListener {
         }
         return false;
     }
-    public void BeginShiledSelect() {
+    public void BeginShieldSelect() {
         if (musicSelectState == MusicSelectState.Hidden) {
             musicSelectState = MusicSelectState.Selecting;
         }
     }
-    public void EndShiledSelect() {
+    public void EndShieldSelect() {
         if (musicSelectState == MusicSelectState.Selecting) {
             // Hidden is restored only after 0.8 s, which keeps a tap that closes the picker from
             // also starting the game.

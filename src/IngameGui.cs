@@ -96,7 +96,7 @@ public class IngameGui : MenuPanel, IInputListener {
 
 		if (GameController.Instance.IsNormalStage) {
 			progressBar.gameObject.SetActive(true);
-			progressBar.SetTotalPointsProgresss(0, ConfigDatabase.Instance.pointsConfig.TotalPoints, true);
+			progressBar.SetTotalPointsProgress(0, ConfigDatabase.Instance.pointsConfig.TotalPoints, true);
 			progressBar.SetStarValue(0, ConfigDatabase.Instance.pointsConfig.easyPoints, ConfigDatabase.Instance.pointsConfig.TotalPoints);
 			progressBar.SetStarValue(1, ConfigDatabase.Instance.pointsConfig.mediumPoints, ConfigDatabase.Instance.pointsConfig.TotalPoints);
 			progressBar.SetStarValue(2, ConfigDatabase.Instance.pointsConfig.hardPoints, ConfigDatabase.Instance.pointsConfig.TotalPoints);
@@ -310,7 +310,7 @@ public class IngameGui : MenuPanel, IInputListener {
 	public void ButtonShieldSelectPressed() {
 		GameGuiController.Instance.startPreGameStoreGui();
 		GameGuiController.Instance.SetBackground(true,0.3f);
-        GameController.Instance.BeginShiledSelect();
+        GameController.Instance.BeginShieldSelect();
 	}
 
 
@@ -322,7 +322,7 @@ public class IngameGui : MenuPanel, IInputListener {
 	void Refresh() {
 		int currentPoints = GameController.Instance.PlayStats.NumberOfPointsCollected;
 		int totalPoints = ConfigDatabase.Instance.pointsConfig.TotalPoints;
-		progressBar.SetTotalPointsProgresss(currentPoints, totalPoints, true);
+		progressBar.SetTotalPointsProgress(currentPoints, totalPoints, true);
 		RefreshCoins();
 		RefreshPercentageProgress();
 		RefreshPercentageColor();
@@ -364,7 +364,7 @@ public class IngameGui : MenuPanel, IInputListener {
 	void ShowStageInfo() {
 		// When a checkpoint is available the stage info is shown empty, with no stage or try
 		// number.
-		if (GameController.Instance.playStatsController.IsCheckpointAvaible()) {
+		if (GameController.Instance.playStatsController.IsCheckpointAvailable()) {
 			stageInfo.ShowEmpty();
 		} else if (GameController.Instance.IsNormalStage) {
 			int packNumber = GameController.Instance.stageData.levelPackNumber;

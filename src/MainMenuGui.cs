@@ -145,7 +145,7 @@ public class MainMenuGui : MenuPanel
             int percentage = SaveManager.Instance.GetDailyChallengePercentage();
             dailyPercentText.text = percentage + "%";
 
-            dailyCountdownText.text = DailyEventController.Instance.GetNextDayFormattedCountown();
+            dailyCountdownText.text = DailyEventController.Instance.GetNextDayFormattedCountdown();
             yield return null;
         }
     }

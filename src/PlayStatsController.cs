@@ -24,7 +24,7 @@ public class PlayStatsController : MonoBehaviour {
         GameController.Instance.onPickup += OnPickup;
     }
 
-    public bool IsCheckpointAvaible() {
+    public bool IsCheckpointAvailable() {
         return lastCheckpoint.lastCheckpointPosition != null;
     }
 

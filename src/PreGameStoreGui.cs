@@ -51,6 +51,6 @@ public class PreGameStoreGui : MenuPanel {
     void Close() {
         MenuSystem.popupLayer.CloseCurrent();
         GameGuiController.Instance.SetBackground(false, 0);
-        GameController.Instance.EndShiledSelect();
+        GameController.Instance.EndShieldSelect();
     }
 }

@@ -21,7 +21,7 @@ public class ProgressBar : MonoBehaviour {
 		RefreshStars();
 	}
 
-	public void SetTotalPointsProgresss(int points, int total, bool lightStars) {
+	public void SetTotalPointsProgress(int points, int total, bool lightStars) {
 		pointsText.text = points + "/" + total;
 		if (lightStars) {
 			for (int i = 0; i < starValues.Length; i++) {

@@ -153,12 +153,12 @@ public class ResultsGui : MenuPanel
 
     void Update () {
     }
-    private void CloudSaveSyncronize()
+    private void CloudSaveSynchronize()
     {
         if (SaveManager.Instance.AutoSync == CloudSaveAutoSync.On)
         {
             cloudSaveIndicator.IndicateProgress();
-            SaveManager.Instance.Syncronize((success) => {
+            SaveManager.Instance.Synchronize((success) => {
                 if (cloudSaveIndicator == null)
                 {
                     return;
@@ -254,7 +254,7 @@ public class ResultsGui : MenuPanel
 		if (checkpointButtonReference != null) {
 			Debug.Log("checkpointButtonReference != null");
 			checkpointButtonReference.gameObject.SetActive(true);
-			if(GameController.Instance.playStatsController.IsCheckpointAvaible() && GameController.Instance.state != GameState.FinishedSuccess){	
+			if(GameController.Instance.playStatsController.IsCheckpointAvailable() && GameController.Instance.state != GameState.FinishedSuccess){	
 				
 				IncrementAnalytics();
 			
@@ -365,7 +365,7 @@ public class ResultsGui : MenuPanel
 
         while (currentProgress <= pointsCollected) {
             yield return new WaitForSeconds(0.04f);
-            progressBar.SetTotalPointsProgresss(currentProgress, totalPoints,
+            progressBar.SetTotalPointsProgress(currentProgress, totalPoints,
                 GameController.Instance.state == GameState.FinishedSuccess);
             currentProgress++;
         }
@@ -679,7 +679,7 @@ public class ResultsGui : MenuPanel
 					
 					PluginManager.Instance.Analytics.IncrementEvent(GooglePlayEvents.DoubleCoinSucceeded.ToString(), dailyCoins);
 					
-					CloudSaveSyncronize();
+					CloudSaveSynchronize();
 			}
 				break;
 			}
@@ -749,7 +749,7 @@ public class ResultsGui : MenuPanel
 		int stageNumber = levelPack * ConfigDatabase.Instance.stagesInPack + GameController.Instance.stageData.levelNumber;
 		int cost = !SaveManager.Instance.IsFreeCheckpointsGranted() ? costofcheckpoint[stageNumber] : 0;
 
-		bool isCheckpointAvaible = GameController.Instance.playStatsController.IsCheckpointAvaible() && GameController.Instance.state != GameState.FinishedSuccess;
+		bool isCheckpointAvailable = GameController.Instance.playStatsController.IsCheckpointAvailable() && GameController.Instance.state != GameState.FinishedSuccess;
 		if (coins >= cost) {
 			SaveManager.Instance.ReduceCoins(cost);
 

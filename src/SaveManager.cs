@@ -260,7 +260,7 @@ public class SaveManager : MonoBehaviour {
     /// <summary>
     /// Uploads a plain-text snapshot of the save to the cloud; callback tells whether it was kept.
     /// </summary>
-    public void Syncronize(Action<bool> callback) {
+    public void Synchronize(Action<bool> callback) {
         StringBuilder text = new StringBuilder();
         text.AppendLine("coins=" + GetTotalCollectedCoins());
         text.AppendLine("stars=" + GetTotalCollectedStars());

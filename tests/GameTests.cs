@@ -110,7 +110,7 @@ public class GameTests
         TapOn(11);
         After(12);
         Assert.Equal("1", Text("CoinsText"));
-        Assert.True(game.playStatsController.IsCheckpointAvaible());
+        Assert.True(game.playStatsController.IsCheckpointAvailable());
         Assert.Equal(1, game.playStatsController.lastCheckpoint.lastCheckpointValue);
 
         // Beat 14 needs a climb to height 6: without a tap the ball steps into nothing.

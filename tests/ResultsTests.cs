@@ -94,7 +94,7 @@ public class ResultsTests
         Assert.Equal(50 - cost, Coins);
         Assert.Equal(new Position(9, 5), game.ballController.ball.GetPosition());
         Assert.Equal(1, game.PlayStats.NumberOfPointsCollected);
-        Assert.True(game.playStatsController.IsCheckpointAvaible());
+        Assert.True(game.playStatsController.IsCheckpointAvailable());
     }
 
     [Fact]
