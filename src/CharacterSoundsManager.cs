@@ -128,8 +128,8 @@ public class CharacterSounds
                 if (characterSoundList[i].eventType == action &&
                     characterSoundList[i].playMode == playMode)
                 {
-                    float soundType = characterSoundList[i].pitchList[j];
-                    result.Add(soundType);
+                    float pitch = characterSoundList[i].pitchList[j];
+                    result.Add(pitch);
                 }
             }
         }
@@ -151,8 +151,8 @@ public class CharacterSounds
             {
                 if (characterSoundList[i].eventType == action)
                 {
-                    float soundType = characterSoundList[i].pitchList[j];
-                    thisList.Add(soundType);
+                    float pitch = characterSoundList[i].pitchList[j];
+                    thisList.Add(pitch);
                 }
             }
 
@@ -274,10 +274,10 @@ public class CharacterSoundsManager : MonoBehaviour
 
         // Redirects through the mapping and recurses, so a cycle in equivalentActionTypes would
         // recurse without end.
-        if (equivalentActionType.TryGetValue(actionType, out BallActionType ba))
+        if (equivalentActionType.TryGetValue(actionType, out BallActionType equivalentType))
         {
             var newAction = action;
-            newAction.action = equivalentActionType[actionType];
+            newAction.action = equivalentType;
             return GetSoundType(characterId, newAction, out pitch, playMode);
         }
 
@@ -288,16 +288,9 @@ public class CharacterSoundsManager : MonoBehaviour
         
         switch (actionType)
         {
-            // Steps produce no sound in either branch.
+            // Steps produce no sound.
             case BallActionType.Step:
-                if (oldJumpBeatIndex == action.beatIndex)
-                {
-                    return null;
-                }
-                else
-                {
-                    return null;
-                }
+                return null;
             
             case BallActionType.SpringNow:
             case BallActionType.SpringNext:
@@ -394,8 +387,8 @@ public class CharacterSoundsManager : MonoBehaviour
             case BallActionType.Reveal:
                 // Reveal uses the first forward-jump pitch of the character, or 1 when none is
                 // set.
-                List<float> revealgPitchList = thisCharacter.GetAllPitchForAction(BallActionType.JumpForward, playMode);
-                pitch = revealgPitchList.Count > 0 ? revealgPitchList[0] : 1f;
+                List<float> revealPitchList = thisCharacter.GetAllPitchForAction(BallActionType.JumpForward, playMode);
+                pitch = revealPitchList.Count > 0 ? revealPitchList[0] : 1f;
 
                 result = SoundType.Game_Blob_Reveal_01;
                 break;
@@ -474,24 +467,24 @@ public class CharacterSoundsManager : MonoBehaviour
     /// </summary>
     CharacterSounds GetSoundsEntryForCharacter(CharacterId characterId)
     {
-        CharacterSounds ret1 = null, ret2 = null;
+        CharacterSounds defaultSounds = null, characterSounds = null;
 
         for (int i = 0; i < characterSoundsList.Length; i++)
         {
             if (characterSoundsList[i].characterID == CharacterId.Default)
-                ret1 = characterSoundsList[i];
+                defaultSounds = characterSoundsList[i];
             if (characterSoundsList[i].characterID == characterId)
-                ret2 = characterSoundsList[i];
+                characterSounds = characterSoundsList[i];
         }
 
         // A missing character, or one with an empty sound list, falls back to the Default entry,
         // which may itself be null.
-        if (ret2 == null || ret2.GetCount() < 1)
+        if (characterSounds == null || characterSounds.GetCount() < 1)
         {
             Logger.LogWarning("A következő karakternek nincsenek hangjai: " + characterId);
-            return ret1;
+            return defaultSounds;
         }
 
-        return ret2;
+        return characterSounds;
     }
 }
