@@ -21,7 +21,7 @@ public class LevelGrid : MonoBehaviour {
             int stars = SaveManager.Instance.GetCollectedStarsForLevel (packNumber, i);
 			bool locked = !SaveManager.Instance.IsLevelUnlcokked(packNumber, i);
 
-			LevelButton button = (LevelButton) Instantiate(levelButtonprefab);
+			LevelButton button = Instantiate(levelButtonprefab);
 			button.transform.SetParent (gridLayout.transform);
 			// Reset after reparenting, since SetParent keeps world scale and can leave the button
 			// scaled by the canvas.

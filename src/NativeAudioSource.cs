@@ -32,8 +32,7 @@ public class NativeAudioSource : IBeatListener
     {
         if (audioSourcePrefab)
         {
-            AudioSource audioSource = GameObject.Instantiate<AudioSource>(audioSourcePrefab);
-            this.audioSource = audioSource;
+            audioSource = GameObject.Instantiate(audioSourcePrefab);
             // The prefab's volume acts as a per-source ceiling; every SetVolume multiplies by it.
             this.defaultVolume = audioSource.volume; // Save defaultVolume before changing it.
             audioSource.volume = GetGameMusicVolume() * defaultVolume;
@@ -208,8 +207,7 @@ public class NativeAudioSource : IBeatListener
 
     protected Coroutine StartCoroutine(IEnumerator enumerator)
     {
-        Coroutine result = monoBehaviourScript.StartCoroutine(enumerator);
-        return result;
+        return monoBehaviourScript.StartCoroutine(enumerator);
     }
 
     public void Fade(bool fadeIn, float fadeTime, int exchangeRate, NativeAudioType audioType)
@@ -217,7 +215,7 @@ public class NativeAudioSource : IBeatListener
         float beatLength = BeatController.Instance.Timeline.GetBeatLength();
         // Current position in whole beats. If position plus exchangeRate beats passes the clip
         // end, the target wraps to exchangeRate beats from the start.
-        float rate = (int)Mathf.Round(GetPosition() / beatLength);
+        float rate = Mathf.Round(GetPosition() / beatLength);
 
         float nextRate;
         if (((nextRate = rate + exchangeRate) * beatLength) >= GetDuration())
@@ -233,7 +231,7 @@ public class NativeAudioSource : IBeatListener
         StartCoroutine(FadeStarterEnumerator(nextRate, beatLength, fadeIn, fadeTime, audioSource.volume / defaultVolume, audioType));
     }
 
-    IEnumerator FadeStarterEnumerator(float nextRate, float oneRate, bool fadeIn, float fadeTime, float myVolume, NativeAudioType audioType)
+    IEnumerator FadeStarterEnumerator(float nextRate, float beatLength, bool fadeIn, float fadeTime, float startVolume, NativeAudioType audioType)
     {
         // Waits one frame so the volume and position seen are those after this frame's playback
         // changes.
@@ -243,21 +241,21 @@ public class NativeAudioSource : IBeatListener
         bool wrapped = true;
         while (true)
         {
-            int rate = Mathf.RoundToInt((GetPosition() / oneRate));
+            int rate = Mathf.RoundToInt(GetPosition() / beatLength);
             wrapped = wrapped && rate > nextRate;
             if (!wrapped && rate >= nextRate)
             {
                 float startTime = Time.unscaledTime;
-                StartCoroutine(FadeEnumerator(fadeIn, myVolume, audioType == NativeAudioType.Sound ? GetGameSoundVolume() : GetGameMusicVolume(), startTime, startTime + fadeTime));
+                StartCoroutine(FadeEnumerator(fadeIn, startVolume, audioType == NativeAudioType.Sound ? GetGameSoundVolume() : GetGameMusicVolume(), startTime, startTime + fadeTime));
                 break;
             }
 
             // Polls four times per beat, so the fade starts up to a quarter beat after the target.
-            yield return new WaitForSecondsRealtime(oneRate / 4f);
+            yield return new WaitForSecondsRealtime(beatLength / 4f);
         }
     }
 
-    IEnumerator FadeEnumerator(bool fadeIn, float myVolume, float gameVolume, float startTime, float endTime)
+    IEnumerator FadeEnumerator(bool fadeIn, float startVolume, float gameVolume, float startTime, float endTime)
     {
         yield return null;
 
@@ -285,13 +283,13 @@ public class NativeAudioSource : IBeatListener
                     // touching the volume.
                     if(nextFadeIn != this)
                         break;
-                    SetVolume(Mathf.Lerp(myVolume, gameVolume, t));
+                    SetVolume(Mathf.Lerp(startVolume, gameVolume, t));
                 }
                 else      
                 {
                     if(nextFadeOut != this)
                         break;
-                    SetVolume(Mathf.Lerp(myVolume, 0, t));
+                    SetVolume(Mathf.Lerp(startVolume, 0, t));
                 }
 
                 yield return null;

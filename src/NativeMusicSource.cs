@@ -114,7 +114,7 @@ public class NativeMusicSource : NativeAudioSource
         {
             // Position is the start of the current cut, counted from beat 1, plus time elapsed
             // since this cut started.
-            return ((float)(actualMusicCut.beat - 1) * GetMusicCutDuration()) + (Time.unscaledTime - startTime);
+            return ((actualMusicCut.beat - 1) * GetMusicCutDuration()) + (Time.unscaledTime - startTime);
         }
 
         return base.GetPosition();
@@ -146,7 +146,7 @@ public class NativeMusicSource : NativeAudioSource
         base.PlayScheduled(time);
         // Schedules on the DSP clock so the start is sample accurate, while the base records the
         // matching unscaled start time.
-        audioSource.PlayScheduled(AudioSettings.dspTime + (double)time);
+        audioSource.PlayScheduled(AudioSettings.dspTime + time);
     }
 
     public override void Pause()
