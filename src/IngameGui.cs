@@ -32,7 +32,7 @@ public class IngameGui : MenuPanel, IInputListener {
 
 	bool needTapIndicator;
 
-	HashSet<LaneType> previouslaneDifficulties = new HashSet<LaneType>();
+	HashSet<LaneType> previousLaneDifficulties = new HashSet<LaneType>();
 
 	string easyString = string.Empty;
 	string mediumString = string.Empty;
@@ -110,10 +110,10 @@ public class IngameGui : MenuPanel, IInputListener {
 		} else if (GameController.Instance.IsDailyChallenge) {
 			Color buttonTint = Database.Instance.GetColor(ColorType.ButtonGreen);
 			musicBase.color = buttonTint;
-			var col = musicButton.GetComponent<Button>().colors;
-			col.highlightedColor = buttonTint;
-			col.pressedColor = buttonTint;
-			musicButton.GetComponent<Button>().colors = col;
+			var colors = musicButton.GetComponent<Button>().colors;
+			colors.highlightedColor = buttonTint;
+			colors.pressedColor = buttonTint;
+			musicButton.GetComponent<Button>().colors = colors;
 			musicButton.GetComponent<Button>().onClick.AddListener(ButtonMusicSelectPressed);
 
 			musicButton.gameObject.SetActive(true);
@@ -132,7 +132,7 @@ public class IngameGui : MenuPanel, IInputListener {
 		needTapIndicator = SaveManager.Instance.TapIndicator;
 	}
 
-	void OnBallAppeared(CharacterId obj) {
+	void OnBallAppeared(CharacterId characterId) {
 		musicButton.gameObject.SetActive(false);
 	}
 
@@ -192,11 +192,11 @@ public class IngameGui : MenuPanel, IInputListener {
 	private void UpdateDifficultyArrow(LaneType laneType) {
 		// Each lane type is announced once per panel lifetime. Returning to a lane already reached
 		// shows no arrow again, because the set is never cleared here.
-		if (previouslaneDifficulties.Contains(laneType)) {
+		if (previousLaneDifficulties.Contains(laneType)) {
 			return;
 		}
 
-		previouslaneDifficulties.Add(laneType);
+		previousLaneDifficulties.Add(laneType);
 
 		string laneString = string.Empty;
 		Color arrowBgColor = Database.Instance.GetColor(LaneCalculator.GetColorForLaneType(laneType));
@@ -238,13 +238,13 @@ public class IngameGui : MenuPanel, IInputListener {
 		// stays active.
 		if (Life > 0){
 			shield.gameObject.SetActive(true);
-			shield.GetComponent<ShieldCounter>().shieldText.text = Life.ToString();
-			shield.GetComponent<ShieldCounter>().shieldImage.gameObject.SetActive(true);
-			shield.GetComponent<ShieldCounter>().shieldText.gameObject.SetActive(true);
+			shield.shieldText.text = Life.ToString();
+			shield.shieldImage.gameObject.SetActive(true);
+			shield.shieldText.gameObject.SetActive(true);
 		}
 		else {
-			shield.GetComponent<ShieldCounter>().shieldImage.gameObject.SetActive(false);
-			shield.GetComponent<ShieldCounter>().shieldText.gameObject.SetActive(false);
+			shield.shieldImage.gameObject.SetActive(false);
+			shield.shieldText.gameObject.SetActive(false);
 			yield return new WaitForSeconds(0.8f);
 		}
 	}
@@ -288,12 +288,12 @@ public class IngameGui : MenuPanel, IInputListener {
 		}
 		else
 		{
-			shieldItem a = shieldItem.GetItem(GameController.Instance.shieldSelect);
+			shieldItem item = shieldItem.GetItem(GameController.Instance.shieldSelect);
 			// The refund is paid only while the life count still equals what the chosen item
 			// granted, meaning no shield was used. With one shield spent, nothing comes back.
-			if (Life == a.life)
+			if (Life == item.life)
 			{
-				SaveManager.Instance.AddCoinsOutsideOfStage(a.coinNumber);
+				SaveManager.Instance.AddCoinsOutsideOfStage(item.coinNumber);
 			}
 		}
 	}

@@ -43,7 +43,7 @@ public class MainMenuGui : MenuPanel
     void Start()
     {
         // The logo starts inactive and is turned on 0.1 seconds later by SpawnLogoAfter.
-        mainMenuLogo = Instantiate(mainMenuLogoPrefab) as GameObject;
+        mainMenuLogo = Instantiate(mainMenuLogoPrefab);
         mainMenuLogo.transform.SetParent(logoSpawner);
         mainMenuLogo.transform.localScale = Vector3.one;
         mainMenuLogo.transform.localPosition = Vector3.zero;
@@ -51,7 +51,7 @@ public class MainMenuGui : MenuPanel
 
         StartCoroutine(SpawnLogoAfter(0.1f));
 
-		StartCoroutine(dealyBudan());
+		StartCoroutine(delayBudan());
     }
 
     void OnDestroy()
@@ -86,7 +86,7 @@ public class MainMenuGui : MenuPanel
         }
     }
 
-	IEnumerator dealyBudan(){
+	IEnumerator delayBudan(){
 		// Yielding an int waits a single frame, not 30 frames or seconds.
 		yield return 30;
 		Debug.Log("##################################################################################");

@@ -89,18 +89,18 @@ public class MenuSystem : MonoBehaviour {
 		}
 	}
 
-	public void ShowPopupMessage(MessagePopup.IconType icon, string message, int maxButtons, Color[] ButtonColors, string[] buttonTexts, Action<int> onButtonPressed) {
+	public void ShowPopupMessage(MessagePopup.IconType icon, string message, int maxButtons, Color[] buttonColors, string[] buttonTexts, Action<int> onButtonPressed) {
 		Hashtable data = new Hashtable();
 
-		MessagePopup.MessageData mdat = new MessagePopup.MessageData();
-		mdat.icon = icon;
-		mdat.message = message;
-		mdat.maxButtons = maxButtons;
-		mdat.buttonColors = ButtonColors;
-		mdat.buttonTexts = buttonTexts;
-		mdat.onButtonPressed=  onButtonPressed;
+		MessagePopup.MessageData messageData = new MessagePopup.MessageData();
+		messageData.icon = icon;
+		messageData.message = message;
+		messageData.maxButtons = maxButtons;
+		messageData.buttonColors = buttonColors;
+		messageData.buttonTexts = buttonTexts;
+		messageData.onButtonPressed=  onButtonPressed;
 
-		data["messageData"] = mdat;
+		data["messageData"] = messageData;
 		popupLayer.OpenPanel(messgePopupPrefab, data);
 	}
 

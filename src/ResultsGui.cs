@@ -523,9 +523,9 @@ public class ResultsGui : MenuPanel
 		} else if (GameController.Instance.IsDailyChallenge) {
 			stg = "dailyChallenge";
 			
-			int dailyProgress = AnalyticsManager.RoundDown(SaveManager.Instance.GetDailyChallengeProgress().tries, 10);
+			int dailyTries = AnalyticsManager.RoundDown(SaveManager.Instance.GetDailyChallengeProgress().tries, 10);
 			
-			tries = "" + dailyProgress;
+			tries = "" + dailyTries;
 		} else if (GameController.Instance.IsTutorial) {
 			stg = "" + GameController.Instance.tutorialData.sectionNumber;
 			tries = "tutorial";

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class SuperSecret : MonoBehaviour , IPointerDownHandler, IPointerUpHandler{
 
-    private const float longTreshold = 0.4f;
+    private const float longThreshold = 0.4f;
     private float downStartedTime;
     private List<bool> list;
     private List<bool> skip;
@@ -17,20 +17,19 @@ public class SuperSecret : MonoBehaviour , IPointerDownHandler, IPointerUpHandle
     public SuperSecret()
     {
         list = new List<bool>();
-        List<bool> a = new List<bool>();
-        a.Add(false);
-        a.Add(false);
-        a.Add(false);
-        a.Add(true);
-        a.Add(false);
-        a.Add(true);
-        a.Add(false);
-        a.Add(false);
-        a.Add(false);
-        a.Add(true);
-        a.Add(true);
-        a.Add(false);
-        skip = a;
+        skip = new List<bool>();
+        skip.Add(false);
+        skip.Add(false);
+        skip.Add(false);
+        skip.Add(true);
+        skip.Add(false);
+        skip.Add(true);
+        skip.Add(false);
+        skip.Add(false);
+        skip.Add(false);
+        skip.Add(true);
+        skip.Add(true);
+        skip.Add(false);
     }
 
 
@@ -43,8 +42,8 @@ public class SuperSecret : MonoBehaviour , IPointerDownHandler, IPointerUpHandle
     public void OnPointerUp(PointerEventData eventData)
     {
         Debug.Log("Up " + (Time.time - downStartedTime));   
-        // A press held longer than longTreshold counts as true.
-        list.Add((Time.time - downStartedTime) > longTreshold);
+        // A press held longer than longThreshold counts as true.
+        list.Add((Time.time - downStartedTime) > longThreshold);
         Check();
     }
 

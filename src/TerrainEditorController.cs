@@ -35,7 +35,7 @@ public class TerrainEditorController : MonoBehaviour
     [HideInInspector]
     public Level level;
 
-    private float defaulColumnWidth;
+    private float defaultColumnWidth;
     private float defaultColumnHeight;
 
     private Camera guiCamera;
@@ -79,13 +79,13 @@ public class TerrainEditorController : MonoBehaviour
 
         checkpointValues = new Dictionary<Position, int>();
 
-        defaulColumnWidth = ConfigDatabase.Instance.levelConfig.tileWidth;
+        defaultColumnWidth = ConfigDatabase.Instance.levelConfig.tileWidth;
 
         defaultColumnHeight = ConfigDatabase.Instance.levelConfig.tileHeight;
 
         selectObject = Instantiate(selectObjectPrefab);
         selectObject.transform.SetParent(gameObjectCanvas.transform);
-        selectObject.transform.localScale = new Vector3(defaulColumnWidth, defaultColumnHeight, 1);
+        selectObject.transform.localScale = new Vector3(defaultColumnWidth, defaultColumnHeight, 1);
 
         selectedTileData = new TileData();
         selectedTileData.pickupData = null;
@@ -114,7 +114,7 @@ public class TerrainEditorController : MonoBehaviour
             {
                 screenPosition = mainCamera.ScreenToWorldPoint(screenPosition);
 
-                int column = (int)Mathf.Round((screenPosition.x - defaulColumnWidth / 2) / defaulColumnWidth);
+                int column = (int)Mathf.Round((screenPosition.x - defaultColumnWidth / 2) / defaultColumnWidth);
                 int row = (int)Mathf.Round((screenPosition.y + defaultColumnHeight / 2) / defaultColumnHeight);
 
                 this.SetSelectItemPosition(new Position(column, row));
@@ -125,7 +125,7 @@ public class TerrainEditorController : MonoBehaviour
     public Position GetSelectItemActualPosition()
     {
         Position position = new Position();
-        position.index = (int)((this.selectObject.transform.position.x - defaulColumnWidth / 2) / defaulColumnWidth);
+        position.index = (int)((this.selectObject.transform.position.x - defaultColumnWidth / 2) / defaultColumnWidth);
         position.height = (int)((this.selectObject.transform.position.y + defaultColumnHeight / 2) / defaultColumnHeight);
 
         return position;
@@ -156,7 +156,7 @@ public class TerrainEditorController : MonoBehaviour
         {
             selectedTileData.position = tempPosition;
             NewPositionSelectedEvent(tempPosition);
-            selectObject.transform.position = new Vector3(index * (defaulColumnWidth) + defaulColumnWidth / 2, height * defaultColumnHeight - defaultColumnHeight / 2, cameraDistanceFromCanvas);
+            selectObject.transform.position = new Vector3(index * (defaultColumnWidth) + defaultColumnWidth / 2, height * defaultColumnHeight - defaultColumnHeight / 2, cameraDistanceFromCanvas);
         }
     }
 }
