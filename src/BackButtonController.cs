@@ -17,7 +17,7 @@ public class BackButtonController : MonoBehaviour, IInputListener {
 		InputController.Instance.RemoveInputListener(this);
 	}
 
-	public void InputOccured(InputEventType inputType) {
+	public void InputOccurred(InputEventType inputType) {
 		if (inputType != InputEventType.Back) {
 			return;
 		}

@@ -66,7 +66,7 @@ public class BallController : MonoBehaviour, IBeatListener, IInputListener {
 
     public void LeavingBeat(int beatIndex, float beatTime) { }
 
-    public void InputOccured(InputEventType inputType) {
+    public void InputOccurred(InputEventType inputType) {
         if (inputType != InputEventType.Jump || GameController.Instance.state != GameState.Playing) {
             return;
         }

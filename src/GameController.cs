@@ -571,7 +571,7 @@ public class GameController : MonoBehaviour, IInputListener {
     #endregion
 
     #region input
-    public void InputOccured(InputEventType inputType) {
+    public void InputOccurred(InputEventType inputType) {
         // Taps within startDelay (0.1 s) of initialization are ignored.
         if (startTimer + startDelay > Time.time)
             return;

@@ -2,5 +2,5 @@
 /// Receives the input events that InputController hands to every registered listener.
 /// </summary>
 public interface IInputListener {
-	void InputOccured(InputEventType inputType);
+	void InputOccurred(InputEventType inputType);
 }

@@ -391,7 +391,7 @@ public class IngameGui : MenuPanel, IInputListener {
 		tutorialMessage.message.text = message;
 	}
 
-	public void InputOccured(InputEventType inputType) {
+	public void InputOccurred(InputEventType inputType) {
 		// Tap feedback is given only while playing, and only when the saved tap indicator setting
 		// was on when the stage initialized.
 		if (GameController.Instance.state != GameState.Playing || !needTapIndicator) {

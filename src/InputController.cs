@@ -45,7 +45,7 @@ public class InputController : MonoBehaviour
     {
         if (Input.GetButtonDown(BackButton))
         {
-            InputOccured(InputEventType.Back);
+            InputOccurred(InputEventType.Back);
         }
         if (!inputEnaled) return;
         if (PlatformChecker.PlatformType == PlatformTypes.WebGL && GameController.Instance != null)
@@ -69,25 +69,25 @@ public class InputController : MonoBehaviour
         if (Input.GetButtonDown(JumpButton))
         {
             TapSideStatistics(Input.mousePosition);
-            InputOccured(InputEventType.Jump);
+            InputOccurred(InputEventType.Jump);
         }
         bool currentlyHeldDown = Input.GetButton(JumpButton);
         if (!previouslyHeldDown && currentlyHeldDown)
         {
-            InputOccured(InputEventType.HoldDown);
+            InputOccurred(InputEventType.HoldDown);
         }
         if (previouslyHeldDown && !currentlyHeldDown)
         {
-            InputOccured(InputEventType.HoldUp);
+            InputOccurred(InputEventType.HoldUp);
         }
         previouslyHeldDown = currentlyHeldDown;
     }
 
-    private void InputOccured(InputEventType type)
+    private void InputOccurred(InputEventType type)
     {
         foreach (var listener in inputListeners)
         {
-            listener.InputOccured(type);
+            listener.InputOccurred(type);
         }
     }
 
