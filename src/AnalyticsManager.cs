@@ -8,7 +8,7 @@ public static class AnalyticsManager {
     const string CheckedEventPrefix = "CheckedEvent_";
 
     public static void LogEvent(string name) {
-        LogEvent(name, (Dictionary<string, string>)null);
+        LogEvent(name, null);
     }
 
     public static void LogEvent(string name, string key, string value) {

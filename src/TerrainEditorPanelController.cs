@@ -29,10 +29,10 @@ public class TerrainEditorPanelController : MonoBehaviour {
         if (!data.ContainsKey("loadTerrain") || !(bool)data["loadTerrain"]) {
             return;
         }
-        string name = (string)data["name"];
-        LevelData levelData = LevelData.CreateFromSave(name);
+        string resourceName = (string)data["name"];
+        LevelData levelData = LevelData.CreateFromSave(resourceName);
         TerrainEditorController.Instance.level.Load(levelData);
         TerrainEditorController.Instance.checkpointValues = new Dictionary<Position, int>(levelData.checkpoints);
-        WarningToStatusBar("Pálya betöltve: " + name);
+        WarningToStatusBar("Pálya betöltve: " + resourceName);
     }
 }

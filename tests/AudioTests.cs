@@ -68,9 +68,9 @@ public class AudioTests
         Engine.Run(0.2f);
         Press("jump");
         float start = Time.time - Engine.FrameTime;
-        float beat = game.beatController.Timeline.GetBeatLength();
+        float beatLength = game.beatController.Timeline.GetBeatLength();
         Action<int> jumpOn = (i) => {
-            while (Time.time + Engine.FrameTime * 1.5f < start + (i + 1) * beat)
+            while (Time.time + Engine.FrameTime * 1.5f < start + (i + 1) * beatLength)
             {
                 Engine.Frame();
             }

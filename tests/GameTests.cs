@@ -8,7 +8,7 @@ using Xunit;
 public class GameTests
 {
     static float start;
-    static float beat;
+    static float beatLength;
 
     static Hashtable Stage(string resource, int pack, int level)
     {
@@ -36,13 +36,13 @@ public class GameTests
         start = Time.time;
         Input.SetButton("jump", false);
         Engine.Frame();
-        beat = game.beatController.Timeline.GetBeatLength();
+        beatLength = game.beatController.Timeline.GetBeatLength();
     }
 
     // A tap whose press falls within half a frame of the given time after the start.
     static void TapAt(float beats)
     {
-        while (Time.time + Engine.FrameTime * 1.5f < start + beats * beat)
+        while (Time.time + Engine.FrameTime * 1.5f < start + beats * beatLength)
         {
             Engine.Frame();
         }
@@ -60,7 +60,7 @@ public class GameTests
     // Past the beat's Epsilon, when its move has been made.
     static void After(int beatIndex)
     {
-        while (Time.time < start + (beatIndex + 1) * beat + 0.15f)
+        while (Time.time < start + (beatIndex + 1) * beatLength + 0.15f)
         {
             Engine.Frame();
         }

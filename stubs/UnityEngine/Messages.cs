@@ -10,13 +10,13 @@ namespace UnityEngine {
 
 		// The method (an instance one, or a static one) of that name with that many parameters, walking
 		// base classes (private ones too) down to MonoBehaviour.
-		internal static MethodInfo Find(Type type, string name, int args, bool isStatic = false) {
-			if (cache.TryGetValue((type, name, args, isStatic), out MethodInfo m)) return m;
+		internal static MethodInfo Find(Type type, string name, int parameterCount, bool isStatic = false) {
+			if (cache.TryGetValue((type, name, parameterCount, isStatic), out MethodInfo m)) return m;
 			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
 			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(flags))
-					if (mi.Name == name && mi.GetParameters().Length == args) { m = mi; break; }
-			return cache[(type, name, args, isStatic)] = m;
+					if (mi.Name == name && mi.GetParameters().Length == parameterCount) { m = mi; break; }
+			return cache[(type, name, parameterCount, isStatic)] = m;
 		}
 
 		internal static void Call(Component c, string name) => Run(c, Find(c.GetType(), name, 0), null);
