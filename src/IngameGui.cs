@@ -288,12 +288,12 @@ public class IngameGui : MenuPanel, IInputListener {
 		}
 		else
 		{
-			shieldItem item = shieldItem.GetItem(GameController.Instance.shieldSelect);
+			shieldItem a = shieldItem.GetItem(GameController.Instance.shieldSelect);
 			// The refund is paid only while the life count still equals what the chosen item
 			// granted, meaning no shield was used. With one shield spent, nothing comes back.
-			if (Life == item.life)
+			if (Life == a.life)
 			{
-				SaveManager.Instance.AddCoinsOutsideOfStage(item.coinNumber);
+				SaveManager.Instance.AddCoinsOutsideOfStage(a.coinNumber);
 			}
 		}
 	}
